@@ -1,0 +1,56 @@
+namespace Coffee.UIExtensions
+{
+    /// <summary>
+    /// None is 0 here as in EffectMode and ShadowStyle, so unset fields default to None.
+    /// </summary>
+    public enum BlurMode
+    {
+        None = 0,
+        FastBlur = 1,
+        MediumBlur = 2,
+        DetailBlur = 3,
+    }
+
+    /// <summary>
+    /// There is no None member; an unset ColorMode is Multiply.
+    /// </summary>
+    public enum ColorMode
+    {
+        Multiply = 0,
+        Fill = 1,
+        Add = 2,
+        Subtract = 3,
+    }
+
+    public enum EffectArea
+    {
+        RectTransform = 0,
+        Fit = 1,
+        Character = 2,
+    }
+
+    public enum EffectMode
+    {
+        None = 0,
+        Grayscale = 1,
+        Sepia = 2,
+        Nega = 3,
+        Pixel = 4,
+    }
+
+    public interface IParameterTexture
+    {
+        int parameterIndex { get; set; }
+
+        ParameterTexture ptex { get; }
+    }
+
+    public enum ShadowStyle
+    {
+        None = 0,
+        Shadow = 1,
+        Outline = 2,
+        Outline8 = 3,
+        Shadow3 = 4,
+    }
+}

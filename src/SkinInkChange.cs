@@ -1,0 +1,13 @@
+using Saga.draw;
+
+/// <summary>
+/// Points the drawing's ink path at the selected item's prefab.
+/// </summary>
+public class SkinInkChange : SkinController
+{
+    protected override void OnSelect(int id)
+    {
+        base.OnSelect(id);
+        transform.GetComponent<DrawingSprite>().path = curCfg.prefab;
+    }
+}
