@@ -80,7 +80,7 @@ public class AdController : MonoBehaviour
 
     public static AdUnit GetAdUnitFromPlacement(string placement)
     {
-        if (null == adUnits && adUnits.Count == 0)
+        if (null == adUnits || adUnits.Count == 0)
         {
             throw new Exception("AdController adUnits's Count can't be ZORE");
         }

@@ -22,7 +22,7 @@ public class FlyCoinAction : ScriptableObject
         }
     }
 
-    public IObservable<Unit> FlyObsevable(int amount, Transform parent, Vector3 startPos) {
+    public System.IObservable<Unit> FlyObsevable(int amount, Transform parent, Vector3 startPos) {
         Init();
 
         var initGold = playerGold.prop.Value;
@@ -50,7 +50,7 @@ public class FlyCoinAction : ScriptableObject
             .LastOrDefault();
     }
 
-    IObservable<CoinFly> FlyOutOb(Transform parent, Vector3 startPos) {
+    System.IObservable<CoinFly> FlyOutOb(Transform parent, Vector3 startPos) {
         
         var newCoin = GetNewCoin(  parent ,  startPos);
         var btnPos = coinBtnPosValue.prop.Value;

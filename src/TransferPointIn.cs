@@ -2,11 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using DG.Tweening.Core;
 
-public enum TransferType
-{
-    Left, Up, Bottom, Right
-}
-
 /// <summary>
 /// Teleport entry; moves the player to the TransferPointOut sibling with the same tType.
 /// </summary>

@@ -4,16 +4,6 @@ using UnityEngine.UI;
 namespace Coffee.UIExtensions
 {
 	/// <summary>
-	/// Effect area.
-	/// </summary>
-	public enum EffectArea
-	{
-		RectTransform,
-		Character,
-		Fit,
-	}
-
-	/// <summary>
 	/// Effect area extensions.
 	/// </summary>
 	public static class EffectAreaExtensions

@@ -15,5 +15,6 @@ namespace Saga.draw
         Cut_After_Collision = 1,
         IgnoreCollision = 2,
         None = 3,
+        Cut_Before_Collision = 4,
     }
 }

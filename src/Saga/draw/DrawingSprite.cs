@@ -377,6 +377,10 @@ namespace Saga.draw
         }
 
         void SetPathLineRender() {
+            pathLineRenderer.startColor = colorStart;
+            pathLineRenderer.endColor = colorEnd;
+            pathLineRenderer.startWidth = widthStart;
+            pathLineRenderer.endWidth = widthEnd;
         }
 
         //With the point and delta, we start to draw our lines.

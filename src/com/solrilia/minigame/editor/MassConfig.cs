@@ -23,7 +23,7 @@ namespace com.solrilia.minigame.editor
         // Use this for initialization
         IEnumerator Start()
         {
-            string uri = Application.streamingAssetsPath + "/editormass.csv ";
+            string uri = Application.streamingAssetsPath + "/editormass.csv";
             using (WWW req = new WWW(uri))
             {
                 yield return req;

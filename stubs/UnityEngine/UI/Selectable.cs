@@ -1,0 +1,188 @@
+// Stands in for uGUI's controls: Selectable, Button, Toggle, Slider, Scrollbar, Dropdown,
+// InputField and ScrollRect. Setting a value that changes it sends onValueChanged, as in Unity.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+
+        public virtual bool IsInteractable()
+        {
+            return interactable;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        private ButtonClickedEvent clicked = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return clicked; }
+            set { clicked = value; }
+        }
+
+        // A tap: only the left button of an active, interactable button sends onClick.
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
+            {
+                onClick.Invoke();
+            }
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        private bool on;
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                if (on != value)
+                {
+                    on = value;
+                    onValueChanged.Invoke(on);
+                }
+            }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float> { }
+
+        private float current;
+
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        // Kept within the default range [0, 1].
+        public virtual float value
+        {
+            get { return current; }
+            set
+            {
+                float next = Mathf.Clamp01(value);
+                if (current != next)
+                {
+                    current = next;
+                    onValueChanged.Invoke(current);
+                }
+            }
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        [Serializable]
+        public class ScrollEvent : UnityEvent<float> { }
+
+        private float current;
+
+        public ScrollEvent onValueChanged = new ScrollEvent();
+
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float next = Mathf.Clamp01(value);
+                if (current != next)
+                {
+                    current = next;
+                    onValueChanged.Invoke(current);
+                }
+            }
+        }
+    }
+
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int> { }
+
+        private int current;
+
+        public DropdownEvent onValueChanged = new DropdownEvent();
+
+        public int value
+        {
+            get { return current; }
+            set
+            {
+                if (current != value)
+                {
+                    current = value;
+                    onValueChanged.Invoke(current);
+                }
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        private string content = "";
+
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+
+        // Never null; a change sends onValueChanged (the end of an edit is the host's onEndEdit).
+        public string text
+        {
+            get { return content; }
+            set
+            {
+                string next = value ?? "";
+                if (content != next)
+                {
+                    content = next;
+                    onValueChanged.Invoke(content);
+                }
+            }
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        private Vector2 position;
+
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+
+        public Vector2 normalizedPosition
+        {
+            get { return position; }
+            set
+            {
+                if (position != value)
+                {
+                    position = value;
+                    onValueChanged.Invoke(position);
+                }
+            }
+        }
+    }
+}
