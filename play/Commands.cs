@@ -337,6 +337,10 @@ namespace Play
             {
                 parts.Add("armature " + arm.armatureName);
             }
+            if (go.GetComponent<Spine.Unity.SkeletonAnimation>() != null)
+            {
+                parts.Add("spine");
+            }
             var body = go.GetComponent<Rigidbody2D>();
             if (body != null)
             {

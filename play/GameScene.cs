@@ -17,6 +17,8 @@ namespace Play
             var root = new GameObject("GameManager");
             Ui.Wire(root.AddComponent<GameManager>().gameObject);
             var hit = Assets.Child(root, "BeHit", typeof(Animator), typeof(HitEffect));
+            // The hit clip's last frame calls FinishHitEffect (its animation event).
+            hit.GetComponent<Animator>().clip = new AnimationClip { events = new[] { new AnimationEvent { time = 0.5f, functionName = "FinishHitEffect" } } };
             hit.SetActive(false);
 
             var drawing = new GameObject("DrawingSprite");
@@ -33,10 +35,14 @@ namespace Play
             var pencil = new GameObject("Pencil");
             pencil.AddComponent<SpriteRenderer>().sprite = Assets.Sprite("Pen1");
             Ui.Wire(pencil.AddComponent<Pencil>().gameObject);
+            var pencilLayer = pencil.AddComponent<com.solrilia.minigame.editor.LayerSetting>();
+            pencilLayer.isUI = false;
+            pencilLayer.order = 50;
 
             var hints = new GameObject("HintTools").AddComponent<HintTools>();
             hints.linePrefab = Prefabs.hintLine;
             hints.spriteFinger = Assets.Child(hints.gameObject, "finger", typeof(SpriteRenderer));
+            hints.spriteFinger.GetComponent<SpriteRenderer>().sprite = Assets.Sprite("finger");
             hints.spriteFinger.SetActive(false);
             Ui.Wire(hints.gameObject);
 
@@ -44,6 +50,7 @@ namespace Play
             back.AddComponent<Canvas>();
             var bg = Assets.Child(back, "background", typeof(Image));
             bg.AddComponent<SkinBackGroundChange>().cfgDic = shops.GetShopByType(ShopType.BackGround);
+            Scenery(back);
 
             Hud();
             Pause();
@@ -52,6 +59,29 @@ namespace Play
             Ui.Wire(editorHud.AddComponent<DrawingGameEditor>().gameObject);
             MenuScene.Popups();
             Ui.CoinView();
+        }
+
+        /// <summary>
+        /// The 2D scenery over the background: scaled to the canvas's pixels, ordered by height; the
+        /// bird keeps its order as it moves.
+        /// </summary>
+        static void Scenery(GameObject back)
+        {
+            // A camera-space canvas's scale, as Unity sets it: the camera's 10 units over the screen's height.
+            back.transform.localScale = Vector3.one * 10f / Screen.height;
+            var layer = new GameObject("Scenery");
+            layer.AddComponent<Native2DLayerScaler>().referenceCanvas = back.AddComponent<CanvasScaler>();
+            layer.AddComponent<StaticSortOrder>();
+            foreach (var (name, y) in new[] { ("tree", -5f), ("bird", 5f) })
+            {
+                var part = Assets.Child(layer, name, typeof(SpriteRenderer));
+                part.GetComponent<SpriteRenderer>().sprite = Assets.Sprite(name);
+                part.transform.localPosition = new Vector3(-4, y, 0);
+            }
+            var bird = layer.transform.Find("bird");
+            var sort = bird.gameObject.AddComponent<DynamicSortOrder>();
+            sort.sp = bird.GetComponent<SpriteRenderer>();
+            sort.footPt = bird;
         }
 
         static void Hud()
@@ -76,11 +106,16 @@ namespace Play
                 Assets.Child(game.hint_btn.gameObject, "videoIcon").AddComponent<Image>(),
                 Assets.Child(game.hint_btn.gameObject, "goldIcon").AddComponent<Image>(),
             };
+            foreach (var icon in status.hintButtonImage)
+            {
+                icon.sprite = Assets.Sprite(icon.name);
+            }
             status.subGoldText = Ui.Label(game.hint_btn.gameObject, "subGoldText");
 
             var finger = hud.AddComponent<Finger>();
             finger.hintButton = game.hint_btn;
             finger.finger = Assets.Child(hud, "finger", typeof(Image));
+            finger.finger.GetComponent<Image>().sprite = Assets.Sprite("finger");
             finger.delayTime = 5;
             finger.moveDuration = 0.5f;
             finger.moveTimes = 4;
@@ -126,6 +161,7 @@ namespace Play
             var spin = win.freeRoller_btn.gameObject.AddComponent<SpinFinger>();
             spin.freeSpinButton = win.freeRoller_btn;
             spin.finger = Assets.Child(win.freeRoller_btn.gameObject, "finger", typeof(Image));
+            spin.finger.GetComponent<Image>().sprite = Assets.Sprite("finger");
             spin.delayTime = 1;
             spin.moveDuration = 0.5f;
             spin.moveTimes = 4;

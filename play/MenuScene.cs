@@ -99,8 +99,11 @@ namespace Play
             Ui.Wire(Ui.View("ShopView", ViewType.ShopView, false).AddComponent<ShopView>().gameObject);
             foreach (var (name, type) in new[] { ("SkinShopView", ViewType.SkinShopView), ("SuperPackPopUpView", ViewType.SuperPackPopUpView) })
             {
+                // They carry the shop's script: its close is the game's only code that ends InLevelShop,
+                // the state the HUD opens them with (a plain close left the level stuck).
                 var plain = Ui.View(name, type, false);
-                Ui.Btn(plain, "closeButton", () => plain.SetActive(false));
+                plain.AddComponent<ShopView>().close_btn = Ui.Btn(plain, "closeButton");
+                Ui.Wire(plain);
             }
 
             var rollerView = Ui.View("LuckyRollerView", ViewType.LuckyRollerView, false);
@@ -114,6 +117,13 @@ namespace Play
                 roller.gifts[i] = slot.transform;
             }
             roller.videoButton = Ui.Btn(rollerView, "videoButton", roller.RotateAgain);
+            Assets.Child(rollerView, "rays", typeof(Image), typeof(RotateEffect));
+            // The bulbs blink: the lit and the dim ring swap every half second.
+            var lights = Assets.Child(rollerView, "lights").AddComponent<UILoopChange>();
+            lights._originObject = Assets.Child(lights.gameObject, "lit", typeof(Image));
+            lights._targetObject = Assets.Child(lights.gameObject, "dim", typeof(Image));
+            lights._targetObject.SetActive(false);
+            lights._intervalTime = 0.5f;
             Ui.Wire(rollerView);
             Ui.Hide(roller.videoButton);
             Ui.Hide(roller.OKButton);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using DragonBones;
 using Saga;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
@@ -143,6 +144,8 @@ namespace Play
                     child.AddComponent<AlienAnimControl>();
                     child.SetActive(false);
                 }
+                // One clip is a Spine skeleton instead of an armature.
+                Assets.Child(go, "anim_die_002", typeof(SkeletonAnimation), typeof(AlienAnimControl)).SetActive(false);
             }));
         }
 
@@ -178,6 +181,20 @@ namespace Play
                 var spin = go.AddComponent<ClockWiseRotation>();
                 spin.duration = 4;
                 spin.easeMode = Ease.Linear;
+            }));
+            Res("perfabs/goods/", Make("Windmill", go =>
+            {
+                Look(go, "Windmill");
+                go.AddComponent<BoxCollider2D>().size = new Vector2(2, 0.3f);
+                var spin = go.AddComponent<AntiClockWiseRotation>();
+                spin.duration = 3;
+                spin.easeMode = Ease.Linear;
+            }));
+            Res("perfabs/goods/", Make("Gear", go =>
+            {
+                Look(go, "Gear");
+                go.AddComponent<CircleCollider2D>();
+                go.AddComponent<RotateBehaviour>().rotateSpeed = 90;
             }));
             Res("perfabs/goods/", Make("Pendulum", go =>
             {

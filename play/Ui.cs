@@ -94,6 +94,8 @@ namespace Play
             var cam = camObj.AddComponent<Camera>();
             cam.orthographicSize = 5;
             camObj.AddComponent<CameraManager>().cam = cam;
+            // Sized for the screen; at 1080x1920 it keeps the 5 units the scenes are laid out in.
+            camObj.AddComponent<PixelDensityCamera>().pixelsToUnits = 96;
 
             // AudioManager and the views play child 1 (click) and child 2 (enter); child 0 is the music.
             var audio = new GameObject("Audio") { tag = "Audio" };
@@ -112,6 +114,11 @@ namespace Play
             var coin = Btn(view, "coinButton");
             coin.transform.position = new Vector3(2, 4.5f, 0);
             Assets.Get<PositionValue>().prop.Value = coin.transform.position;
+            coin.gameObject.AddComponent<com.solrilia.minigame.editor.LayerSetting>().order = 10;
+            // The glow where the flying coins land.
+            var glow = new GameObject("CoinGlow");
+            glow.AddComponent<SpriteRenderer>().sprite = Assets.Sprite("coinGlow");
+            Wire(glow.AddComponent<FollowPosition>().gameObject);
         }
     }
 }

@@ -145,6 +145,8 @@ public class DailyGiftView : MonoBehaviour
     {
         // Marks that the video reward was taken, which makes the VIP bonus pay dailyVedioGold.
         PlayerPrefs.SetInt("DailyVedio", 1);
+        ChangeGold(gameCfg.dailyVedioGold);
+        flyCoinAction.FlyObsevable(gameCfg.dailyVedioGold, transform, vedioBtn.transform.position).Subscribe().AddTo(this);
         FinishDailyGet();
     }
 

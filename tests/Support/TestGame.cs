@@ -23,6 +23,8 @@ namespace Game.Tests
         /// <summary>A first start: nothing saved.</summary>
         public static void NewPlayer(string scene = "Menu")
         {
+            // The last test's scene goes first: its OnDestroy may still save.
+            EngineHost.Reset();
             PlayerPrefs.DeleteAll();
             PlayerPrefs.Save();
             Start.Boot(scene);

@@ -136,7 +136,7 @@ namespace com.solrilia.minigame.editor
         /// </summary>
         void SaveConfig()
         {
-            string filepath = Application.streamingAssetsPath + "/massConfig.csv";
+            string filepath = Application.streamingAssetsPath + "/editormass.csv";
             StreamWriter sw;
             if (!File.Exists(filepath))
             {
@@ -144,7 +144,7 @@ namespace com.solrilia.minigame.editor
             }
             else
             {
-                sw = new StreamWriter(File.OpenWrite(filepath));
+                sw = new StreamWriter(new FileStream(filepath, FileMode.Truncate));
             }
 
             StringBuilder content = new StringBuilder();

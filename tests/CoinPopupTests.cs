@@ -1,0 +1,185 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.TestGame;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 6: the shop, the daily gift, the lucky roller with its reward popup, rate us.</summary>
+    public class CoinPopupTests
+    {
+        /// <summary>A player with this saved state (a later day than the first login when asked).</summary>
+        static void Player(int level, bool laterDay = false, long giftClaimedSecondsAgo = 0, bool adsReady = true)
+        {
+            // The last game's teardown may still save (DrawingGame.OnDestroy): it goes first.
+            EngineHost.Reset();
+            PlayerPrefs.DeleteAll();
+            PlayerPrefs.SetInt("Level", level);
+            PlayerPrefs.SetInt("LastPlayLevel", level);
+            PlayerPrefs.SetInt("Chapter", level / 100);
+            if (laterDay)
+            {
+                PlayerPrefs.SetInt("FirstLoginDay", 20000);
+            }
+            if (giftClaimedSecondsAgo > 0)
+            {
+                long now = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
+                PlayerPrefs.SetString("DailyGoldGetTime", (now - giftClaimedSecondsAgo).ToString());
+            }
+            PlayerPrefs.Save();
+            NativeSdk.AdsManager.unitsReady = adsReady;
+            Restart();
+        }
+
+        /// <summary>Enters the player's level and wins it: the ball hits the worker.</summary>
+        static void Win()
+        {
+            Run("click enterButton", "wait 2", "collide hedgehog WorkerBoy", "wait 4");
+        }
+
+        static string Line(string shown, string key) => Regex.Match(shown, "(?m)^" + Regex.Escape(key) + ": (.*)$").Groups[1].Value;
+
+        [Fact]
+        public void ShopOpensFromMainPageAndItsButtonsWork()
+        {
+            Player(103);
+            string opened = Run("click subscribeBtn");
+            Assert.Contains("+ ShopView/superPackCoinTxt: \"5000 COINS\"", opened);
+            Run("click freeCoinButton");
+            Assert.Contains("FreeCoin:Click", Run("events"));
+            Assert.Contains("- ShopView/close_btn", Run("click close_btn"));
+            Assert.DoesNotContain("ShopView", Line(Run("show"), "views"));
+        }
+
+        [Fact]
+        public void ShopsOpenedInTheLevelResumeItWhenClosed()
+        {
+            // Short of gold with no video ready, the HUD's hint opens the shop.
+            Player(201, adsReady: false);
+            try
+            {
+                Run("click enterButton", "wait 2");
+                Assert.Contains("ShopView", Line(Run("click hint_btn"), "~ views"));
+                Run("click close_btn");
+                Assert.StartsWith("InLevel ", Line(Run("show"), "state"));
+                // The skin shop and the super pack leave the level; their close brings it back.
+                foreach (string opener in new[] { "skinShopButton", "noADS_btn" })
+                {
+                    Assert.Contains("InLevelShop", Run("click " + opener));
+                    Run("click closeButton");
+                    Assert.StartsWith("InLevel ", Line(Run("show"), "state"));
+                }
+            }
+            finally
+            {
+                NativeSdk.AdsManager.unitsReady = true;
+            }
+        }
+
+        [Fact]
+        public void DailyGiftFliesTheGoldInAndCountsDown()
+        {
+            NewPlayer();
+            Run("click dailyGiftButton");
+            // Mid flight: coins on the way, the shown gold part way up, the saved gold already whole.
+            string flying = Run("click GetCoinBtn");
+            Assert.Matches("gold: 0 \\(saved 0\\) => ([1-9]|[1-4]\\d) \\(saved 50\\)", flying);
+            Assert.Contains("DailyGiftView/Coin(Clone)", flying);
+            string landed = Run("wait 3");
+            Assert.Contains("=> 50 (saved 50)", landed);
+            Assert.Matches("countDown: \"(24:00:00|23:59:5\\d)\"", landed);
+            // The coins went back to the pool where they landed: on the coin button.
+            var coins = UnityEngine.Object.FindObjectsOfType<CoinFly>(true);
+            Assert.All(coins, c => Assert.False(c.gameObject.activeSelf));
+            Assert.Contains(coins, c => c.transform.position == new Vector3(2, 4.5f, 0));
+        }
+
+        [Fact]
+        public void DailyGiftIsRefusedBeforeTheInterval()
+        {
+            NewPlayer();
+            // A double tap grants the gift once.
+            Run("click dailyGiftButton", "click GetCoinBtn", "click GetCoinBtn", "wait 3", "click closeBtn");
+            Restart();
+            string reopened = Run("click dailyGiftButton");
+            Assert.DoesNotContain("GetCoinBtn", reopened);
+            Assert.Contains("no button GetCoinBtn", Run("click GetCoinBtn"));
+            Assert.Equal("50 (saved 50)", Line(Run("show"), "gold"));
+            // The VIP button sends a player without VIP to the shop.
+            Assert.Contains("+ ShopView/", Run("click vipBtn"));
+        }
+
+        [Fact]
+        public void DailyGiftCountdownAndIntervalFollowTheClaimTime()
+        {
+            Player(101, giftClaimedSecondsAgo: 3600);
+            Assert.Matches("countDown: \"(23:00:00|22:59:5\\d)\"", Run("click dailyGiftButton"));
+            // Once the interval is over the gift is offered again.
+            Player(101, giftClaimedSecondsAgo: 25 * 3600);
+            string opened = Run("click dailyGiftButton");
+            Assert.Contains("+ DailyGiftView/GetCoinBtn", opened);
+            Assert.DoesNotContain("countDown", opened);
+        }
+
+        [Fact]
+        public void FirstFreeSpinStopsOnPrizeFiveAndPaysItsCoins()
+        {
+            Player(102);
+            Win();
+            Run("click freeRoller_btn", "wait 4");
+            Assert.Contains("button (off)", Line(Run("show"), "LuckyRollerView/closeButton"));
+            string stopped = Run("wait 4");
+            Assert.Equal(new[] { "gift6" }, Regex.Matches(Run("show"), @"LuckyRollerView/(gift\d)/pointer: image\n").Select(m => m.Groups[1].Value));
+            Assert.Contains("+ RewardPopupView/goldObj/rewardNumTxt: \"80\"", stopped);
+            Assert.Contains("(saved 80)", stopped);
+            Assert.Contains("=> 80 (saved 80)", Run("wait 3"));
+            Assert.Contains("+ LuckyRollerView/videoButton", Run("click okBtn"));
+        }
+
+        [Fact]
+        public void SkinPrizeShowsItsIconAndTheRetryEndsWithOk()
+        {
+            Player(102);
+            var prize = Play.Assets.Get<LuckyRollerCfg>().cfgs[5];
+            prize.id = 2;
+            prize.shopType = ShopType.Ball;
+            Win();
+            Run("click freeRoller_btn");
+            string shown = Run("wait 8");
+            Assert.Contains("+ RewardPopupView/shopObj/shopImg: image Ball2Icon", shown);
+            Assert.DoesNotContain("goldObj", shown);
+            Assert.Equal("0 (saved 0)", Line(Run("show"), "gold"));
+            Run("click okBtn", "click videoButton", "wait 14");
+            Assert.Contains("+ LuckyRollerView/OKButton", Run("click okBtn"));
+            Assert.Contains("- LuckyRollerView/OKButton", Run("click OKButton"));
+        }
+
+        [Fact]
+        public void FiveStarsOpenTheStorePage()
+        {
+            Player(101, laterDay: true);
+            Win();
+            Run("wait 5");
+            Assert.Contains("RateUsView", Line(Run("show"), "views"));
+            Assert.Contains("does not react", Run("click rateButton"));
+            Run("click star5", "click rateButton", "wait 2");
+            Assert.Equal(new[] { "market://details?id=" + Application.identifier }, Application.openedUrls);
+            Assert.DoesNotContain("RateUsView", Line(Run("show"), "views"));
+        }
+
+        [Fact]
+        public void ThreeStarsShowTheThanksAndRateUsIsNotOfferedAgain()
+        {
+            Player(101, laterDay: true);
+            Win();
+            Run("wait 5", "click star3");
+            Assert.Contains("+ RateUsView/thanksText", Run("click rateButton"));
+            Assert.Empty(Application.openedUrls);
+            Run("wait 2");
+            Run("click next_btn", "wait 2", "collide hedgehog WorkerBoy", "wait 6");
+            Assert.DoesNotContain("RateUsView", Line(Run("show"), "views"));
+        }
+    }
+}

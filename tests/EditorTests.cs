@@ -1,0 +1,181 @@
+using System;
+using System.IO;
+using com.solrilia.minigame.editor;
+using DragonBones;
+using Play;
+using Saga;
+using UnityEngine;
+using UnityEngine.Rendering;
+using Xunit;
+using static Game.Tests.TestGame;
+
+namespace Game.Tests
+{
+    public class EditorTests
+    {
+        // Screen points of world points: the camera shows 10 units over 1920 pixels, centred on 0,0.
+        const string Centre = "540,960", OneOne = "732,1152";
+
+        static GameObject Get(string path) => Commands.Find(path);
+
+        [Fact]
+        public void SpawnsMovesTogglesPhysicsAndDeletes()
+        {
+            NewPlayer("LevelEditor");
+            string shown = Run("show");
+            Assert.Contains("ItemMangerButtons/SpawnButton(Clone)#2: button, image Box", shown);
+            Assert.Contains("ItemMangerButtons/SpawnButton(Clone)#2/label: \"Box\"", shown);
+
+            // A tap on a spawn button clones the item and selects it: P then acts on it (a tint).
+            Run("click Box", "drag " + Centre + " " + OneOne, "click Plank", "key P", "click WorkerBoy", "click hedgehog");
+            Assert.Equal(new Color(1f, 0.717f, 0.317f), Get("ItemManger/Plank").GetComponent<SpriteRenderer>().color);
+            Assert.True(Get("ItemManger/Box").transform.position == new Vector3(1, 1, 0));
+
+            // A tap selects the moved box; P swaps its still child for the physical one.
+            Run("click " + OneOne, "key P");
+            Assert.True(Get("ItemManger/Box").GetComponent<ItemOperation>().mIsPhysical);
+            Assert.Contains("ItemManger/Box/physical: sprite BoxPhysical, at 1,1", Run("show"));
+            Assert.Null(Get("ItemManger/Box/still"));
+
+            // A right click deletes the item under the pointer (the ball, spawned last).
+            Run("rclick " + Centre);
+            Assert.Null(Get("PlayerManager/hedgehog"));
+            Assert.NotNull(Get("TargetManager/WorkerBoy"));
+            Assert.NotNull(Get("ItemManger/Plank"));
+        }
+
+        [Fact]
+        public void SecondPlayerIsRefusedWithTheHint()
+        {
+            NewPlayer("LevelEditor");
+            string said = Run("click hedgehog", "click hedgehog");
+            Assert.Contains("LevelEditorView/hintText: \"\" => \"不能创建多个Player\"", said);
+            Assert.Equal(1, PlayerManager.instance.transform.childCount);
+
+            // Once the ball is deleted, a new one may be placed.
+            Run("rclick " + Centre, "click hedgehog");
+            Assert.NotNull(Get("PlayerManager/hedgehog"));
+        }
+
+        [Fact]
+        public void MassIsSetAndSavedToTheCsvItLoads()
+        {
+            string shipped = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS");
+            string dir = Path.Combine(Path.GetTempPath(), "t8-streaming-" + Environment.ProcessId);
+            string csv = Path.Combine(dir, "editormass.csv");
+            foreach (string file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(dir, Path.GetRelativePath(Application.streamingAssetsPath, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to, true);
+            }
+            // A later row wins; empty and one-column rows are skipped.
+            File.WriteAllText(csv, "Box,2,\r\nBox,4,\r\n\r\nbad\r\nLiquidWater,0.5,\r\nPlank,1,");
+            Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", dir);
+            try
+            {
+                NewPlayer("LevelEditor");
+                Assert.Contains("input \"LiquidWate 质量=0.5\"", Run("click LiquidWater"));
+                Assert.Contains("\"修改质量成功\"", Run("type MassConfig 1", "click MassConfig"));
+                Assert.Equal(1f, Get("ItemManger/LiquidWater").GetComponent<Rigidbody2D>().mass);
+
+                Assert.Contains("\"保存质量配置成功\"", Run("click SaveBtn"));
+                // Written over the file it was read from, nothing left of the longer old text.
+                Assert.Equal("Box,4,\r\nLiquidWater,1,\r\nPlank,1,", File.ReadAllText(csv));
+                Assert.False(File.Exists(Path.Combine(dir, "massConfig.csv")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", shipped);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void TestPlaysAndComesBack()
+        {
+            // Level 103's alien ends its win in the editor too, so the victory view opens.
+            PlayerPrefs.DeleteAll();
+            PlayerPrefs.SetInt("LastPlayLevel", 103);
+            PlayerPrefs.Save();
+            Restart("LevelEditor");
+
+            Run("click playButton");
+            Assert.Contains("views: DrawingGame DrawingGameEditor", Run("show"));
+            Assert.Contains("~ scene: Game => LevelEditor", Run("click DrawingGameEditor/pause_btn"));
+
+            Run("click playButton", "collide hedgehog DanceAlien", "wait 6");
+            Assert.Contains("VictoryView", Run("show"));
+            Assert.Contains("~ scene: Game => LevelEditor", Run("click back_btn"));
+            // The editor works again: its statics were let go with the old scene.
+            Assert.Contains("+ PlayerManager/hedgehog", Run("click hedgehog"));
+        }
+
+        [Fact]
+        public void OperationsGiveAndTakeTheirInfo()
+        {
+            NewPlayer("LevelEditor");
+            var a = ItemManger.instance.CloneItem("Plank").GetComponent<ItemOperation>();
+            a.transform.localPosition = new Vector3(1, 2, 0);
+            a.transform.localScale = new Vector3(2, 1, 1);
+            a.transform.eulerAngles = new Vector3(0, 0, 30);
+            a.SetLayer(7);
+            a.TogglePhysical();
+            ItemInfo info = a.GetInfo();
+            Assert.Equal("Plank", info.itemName);
+
+            var b = ItemManger.instance.CloneItem("Plank").GetComponent<ItemOperation>();
+            b.SetInfo(info);
+            Assert.Equal(new Vector3(1, 2, 0), b.transform.localPosition);
+            Assert.Equal(new Vector3(2, 1, 1), b.transform.localScale);
+            Assert.Equal(30f, b.transform.eulerAngles.z, 3);
+            Assert.Equal(7, b.GetComponent<SpriteRenderer>().sortingOrder);
+            Assert.True(b.mIsPhysical);
+            Assert.Equal(a.GetComponent<SpriteRenderer>().color, b.GetComponent<SpriteRenderer>().color);
+
+            // SetLayer reaches the armature child and the sorting group the targets keep their layer in.
+            var worker = TargetManager.instance.CloneItem("WorkerBoy").GetComponent<TargetOperation>();
+            worker.SetInfo(new EnemyData { position = new Vector3(-1, 1, 0), scale = new Vector3(2, 2, 1), layer = 5 });
+            Assert.Equal(5, worker.GetComponentInChildren<UnityArmatureComponent>().sortingOrder);
+            EnemyData saved = worker.GetEnemyData();
+            Assert.Equal(("WorkerBoy", new Vector3(-1, 1, 0), new Vector3(2, 2, 1), 5), (saved.name, saved.position, saved.scale, saved.layer));
+            var alien = TargetManager.instance.CloneItem("DanceAlien").GetComponent<TargetOperation>();
+            alien.SetLayer(6);
+            Assert.Equal(6, alien.GetComponent<SortingGroup>().sortingOrder);
+            Assert.Equal(6, alien.GetEnemyData().layer);
+
+            var ball = PlayerManager.instance.CloneItem("hedgehog").GetComponent<PlayerOperation>();
+            ball.transform.position = new Vector3(0, -2, 0);
+            PlayerData player = ball.GetPlayerInfo();
+            Assert.Equal((new Vector3(0, -2, 0), 3), (player.position, player.layer));
+        }
+
+        [Fact]
+        public void NewTargetReplacesTheOldAtItsPlaceAndSavedTargetIsPlaced()
+        {
+            NewPlayer("LevelEditor");
+            Run("click WorkerBoy", "drag " + Centre + " 732,960", "click DanceAlien");
+            Assert.Null(Get("TargetManager/WorkerBoy"));
+            Assert.True(Get("TargetManager/DanceAlien").transform.position == new Vector3(1, 0, 0));
+
+            var saved = new EnemyData { name = "WorkerBoy", position = new Vector3(-1, 2, 0), scale = new Vector3(2, 2, 1) };
+            GameObject placed = TargetManager.instance.CloneItem(saved);
+            Run("wait 0.1");
+            Assert.Equal(1, TargetManager.instance.transform.childCount);
+            Assert.Equal((new Vector3(-1, 2, 0), new Vector3(2, 2, 1)), (placed.transform.position, placed.transform.localScale));
+            Assert.Same(placed.GetComponent<TargetOperation>(), TargetManager.target);
+        }
+
+        [Fact]
+        public void EditorSwitchesKeepItemsStill()
+        {
+            NewPlayer("LevelEditor");
+            Run("click RotateStick", "click Pendulum", "click TransferPointIn_Red", "click TransferPointOut_Red", "wait 1");
+            Assert.Equal(0f, Get("ItemManger/RotateStick").transform.eulerAngles.z);
+            Assert.Equal(45f, Get("ItemManger/Pendulum").transform.eulerAngles.z, 3);
+            Assert.False(Get("ItemManger/TransferPointIn_Red").transform.Find("effect").gameObject.activeSelf);
+            // The exit's box, off in play, is on so a tap can select it.
+            Assert.True(Get("ItemManger/TransferPointOut_Red").GetComponent<BoxCollider2D>().enabled);
+        }
+    }
+}

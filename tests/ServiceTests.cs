@@ -1,0 +1,222 @@
+// Ads, analytics, remote config, VIP and purchase cancel, driven through the start's scenes and commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using Play;
+using UniRx;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using static Game.Tests.TestGame;
+
+namespace Game.Tests
+{
+    public class ServiceTests
+    {
+        const string WinLevel1 = "collide hedgehog WorkerBoy";
+
+        /// <summary>A new player wins levels 1 and 2 with "next" and stands in level 3.</summary>
+        static void PlayToLevel3()
+        {
+            NewPlayer();
+            Run("click enterButton", "wait 1", WinLevel1, "wait 5", "click next_btn", "wait 2",
+                WinLevel1, "wait 5", "click next_btn", "wait 3");
+        }
+
+        static void WithAdsReady(bool ready, Action act)
+        {
+            NativeSdk.AdsManager.unitsReady = ready;
+            try
+            {
+                act();
+            }
+            finally
+            {
+                NativeSdk.AdsManager.unitsReady = true;
+            }
+        }
+
+        [Fact]
+        public void LossShowsFailInterstitialAndRestartsWhenItCloses()
+        {
+            PlayToLevel3();
+            // The win interstitial (AdsType.Inter_Win names the unit Inter_win, not Inter_fail by number).
+            Assert.Contains("AdsManager.showInterstitial Inter_win", Run("events"));
+            Run("wait 30");
+            var order = new List<string>();
+            using var ad = AdsManager.Instance.AdsStateResutOb(AdsType.Inter_fail).Subscribe(t => order.Add(t.Item1.ToString()));
+            using var load = MessageBroker.Default.Receive<GameState>().Subscribe(s => order.Add(s.ToString()));
+
+            Run("collide hedgehog RedSaucer");
+            string lost = Run("events");
+            Assert.Contains("EventManager.addProgressionEventWithProgressionStatus 3 Normal 10001 10003", lost);
+            Assert.Contains("EventManager.logEvent level_failed {\"af_level\":\"Normal10003\"", lost);
+            Assert.Contains("> scene Game", Run("wait 3.5"));
+            Assert.Contains("AdsManager.showInterstitial Inter_fail", Run("events"));
+            Assert.Equal(new[] { "Opened", "Closed", "PreLoading", "PostLoading" }, order);
+        }
+
+        [Fact]
+        public void WithAdsNotReadyRestartStillComesAfterThreeTenths()
+        {
+            WithAdsReady(false, () =>
+            {
+                NewPlayer();
+                Run("click enterButton", "wait 1");
+                float tap = Commands.tapSeconds;
+                Commands.tapSeconds = 0.25f;
+                try
+                {
+                    Assert.DoesNotContain("loading PreLoading", Run("click restart_btn"));
+                }
+                finally
+                {
+                    Commands.tapSeconds = tap;
+                }
+                Assert.Contains("> loading PreLoading", Run("wait 0.1"));
+                Assert.DoesNotContain("showInterstitial", Run("events"));
+            });
+        }
+
+        [Fact]
+        public void RestartInterstitialKeepsItsInterval()
+        {
+            NewPlayer();
+            Run("click enterButton", "wait 1", "click restart_btn", "wait 1");
+            Assert.Contains("AdsManager.showInterstitial Inter_restart", Run("events"));
+            Run("click restart_btn", "wait 1");
+            Assert.DoesNotContain("showInterstitial", Run("events"));
+            Run("wait 30", "click restart_btn", "wait 1");
+            Assert.Contains("AdsManager.showInterstitial Inter_restart", Run("events"));
+        }
+
+        [Fact]
+        public void DailyGiftVideoPaysAfterTheReward()
+        {
+            NewPlayer();
+            Run("click dailyGiftButton");
+            // No ad to watch: the tap shows nothing and pays nothing.
+            WithAdsReady(false, () => Run("click vedioBtn"));
+            Assert.Equal(0, DataManager.Instance.dataStore.gold);
+
+            Run("click vedioBtn", "wait 2");
+            Assert.Contains("AdsManager.showRewardedVideo Reward", Run("events"));
+            Assert.Equal(150, DataManager.Instance.dataStore.gold);
+            Assert.Contains("gold: 150 (saved 150)", Run("show"));
+        }
+
+        [Fact]
+        public void RewardStateStreamErrorsOnNativeError()
+        {
+            NewPlayer();
+            Exception error = null;
+            using var s = AdsManager.Instance.AdsStateResutOb(AdsType.Reward).Subscribe(_ => { }, e => error = e);
+            WithAdsReady(false, () =>
+            {
+                AdsManager.Instance.ShowAd(AdsType.Reward);
+                Run("wait 0.1");
+            });
+            Assert.Contains("No fill", error?.Message);
+        }
+
+        [Fact]
+        public void EnteringAndWinningALevelAreLoggedByName()
+        {
+            NewPlayer();
+            Run("click enterButton", "wait 1", WinLevel1, "wait 5");
+            string events = Run("events");
+            Assert.Contains("EventManager.addProgressionEventWithProgressionStatus 1 Normal 10001 10001", events);
+            Assert.Contains("EventManager.addProgressionEventWithProgressionStatus 2 Normal 10001 10001", events);
+        }
+
+        [Fact]
+        public void EventWithACurrencyNotAllowedIsDropped()
+        {
+            NewPlayer();
+            Run("click dailyGiftButton", "click GetCoinBtn", "wait 2");
+            Assert.Contains("EventManager.addResourceSourceEventWithFlowType Coin 50 DailyGift Coin50", Run("events"));
+            EventController.instance.AddResourceSourceEventWithFlowType("coin", 50, "DailyGift", "Coin50");
+            EventController.instance.AddResourceSinkEventWithFlowType("Gold", 100, "HintCoin", "hint");
+            Assert.Equal("(no new events)\n", Run("events"));
+        }
+
+        [Fact]
+        public void RemoteConfigSetsTheHintFreeLevels()
+        {
+            string shipped = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS");
+            string dir = Path.Combine(Path.GetTempPath(), "t7-streaming-" + Environment.ProcessId);
+            foreach (string file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(dir, Path.GetRelativePath(Application.streamingAssetsPath, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to, true);
+            }
+            // Only one key: the others keep their defaults.
+            File.WriteAllText(Path.Combine(dir, "remoteConfig.json"), "{\"ad_rv_hint_free_levels\": \"1\"}");
+            Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", dir);
+            try
+            {
+                NewPlayer();
+                Assert.Equal(1, DataManager.Instance.remoteAdCfg.ad_rv_hint_free_levels);
+                Run("click enterButton", "wait 1", WinLevel1, "wait 5", "click next_btn", "wait 2");
+                // Level 2 is past the free levels: with an ad ready the hint offers the video.
+                Assert.Contains("DrawingGame/hint_btn/videoIcon: image", Run("show"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", shipped);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        static string GooglePlayReceipt(string productId, object developerPayload)
+        {
+            string json = JsonConvert.SerializeObject(new
+            {
+                productId,
+                purchaseTime = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeMilliseconds(),
+                purchaseState = 0,
+                autoRenewing = true,
+                developerPayload = JsonConvert.SerializeObject(developerPayload)
+            });
+            string payload = JsonConvert.SerializeObject(new { json, signature = "", skuDetails = "{\"subscriptionPeriod\":\"P1M\"}" });
+            return JsonConvert.SerializeObject(new { Store = "GooglePlay", TransactionID = "t7", Payload = payload });
+        }
+
+        [Fact]
+        public void VipStaysOffWithTheUnpaidStore()
+        {
+            NewPlayer();
+            var vip = Assets.Get<BoolValue>("vipValue");
+            Assert.False(vip.prop.Value);
+            Assert.Equal(0, PlayerPrefs.GetInt("VIP", 0));
+
+            // A receipt of an IAP SDK before 1.19 is not read by the subscription check.
+            StandInStore.GiveReceipt("vip_month", GooglePlayReceipt("vip_month", new { }));
+            VIPManager.Instance.SyncVip("vip_month");
+            Assert.False(vip.prop.Value);
+
+            StandInStore.GiveReceipt("vip_month", GooglePlayReceipt("vip_month", new { is_free_trial = false, has_introductory_price_trial = false }));
+            VIPManager.Instance.SyncVip("vip_month");
+            Assert.True(vip.prop.Value);
+            Assert.Equal(1, PlayerPrefs.GetInt("NoAds", 0));
+
+            // Started again over an unpaid store: the saved VIP holds.
+            Restart();
+            Assert.True(Assets.Get<BoolValue>("vipValue").prop.Value);
+        }
+
+        [Fact]
+        public void OnlyAUserCancelledPurchaseIsReported()
+        {
+            NewPlayer();
+            Run("wait 1.5", "events");
+            var store = CodelessIAPStoreListener.Instance;
+            store.InitiatePurchase("vip_week");
+            Assert.Equal("(no new events)\n", Run("events"));
+            store.OnPurchaseFailed(store.GetProduct("vip_week"), PurchaseFailureReason.UserCancelled);
+            Assert.Contains("EventManager.logEvent purchase_canncelled {\"af_revenue\":\"4.99\"}", Run("events"));
+        }
+    }
+}
