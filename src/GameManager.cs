@@ -6,27 +6,22 @@ using UnityEngine.Rendering;
 /// <summary>
 /// Game scene root: builds the level held in levelDataValue from the data the editor saves (items
 /// from Resources "perfabs/goods/", the target from "animator/enymy/", the ball "perfabs/hedgehog"),
-/// starts the target, shows the bought hint lines and opens the level. Owns the "BeHit" child.
+/// starts the target and opens the level; HintShowStatus draws a bought hint once the target is
+/// idle. Owns the "BeHit" child.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
     public static GameManager Instance;
     public GameStatus gameStatus;
-    private bool showHint;
 
     private void Awake()
     {
         Instance = this;
-        // The new level waits and is not in a turn until it is built; hasHint is read before the
-        // hint button's guide clears it.
+        // The new level waits and is not in a turn until it is built.
         gameStatus.gameState.Value = GameState.WaitToStart;
         gameStatus.turnState.Value = TurnState.NotInTurn;
-        showHint = gameStatus.hasHint.Value;
     }
 
-    /// <summary>
-    /// Runs after every Awake of the scene, so HintTools.Instance is this scene's.
-    /// </summary>
     private void Start()
     {
         LevelData levelData = DataManager.Instance.levelDataValue.prop.Value;
@@ -41,10 +36,6 @@ public class GameManager : MonoBehaviour
             SetLayer(ball, levelData.player.layer);
         }
         AddTarget(levelData);
-        if (showHint && HintTools.Instance != null)
-        {
-            HintTools.Instance.ShowHint(levelData);
-        }
         gameStatus.gameState.Value = GameState.InLevel;
     }
 
