@@ -94,7 +94,7 @@ namespace Play
         {
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
-                return type.IsAbstract || type == typeof(ShopItemCfgDic) ? null : Get(type, name);
+                return type.IsAbstract ? null : Get(type, name);
             }
             if (type == typeof(Sprite))
             {

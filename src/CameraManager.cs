@@ -11,10 +11,6 @@ public class CameraManager : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        if (cam == null)
-        {
-            cam = GetComponent<Camera>();
-        }
     }
 
     private void OnDestroy()

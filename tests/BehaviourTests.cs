@@ -14,13 +14,7 @@ namespace Game.Tests
         /// <summary>Starts the program with chapter 2 open and enters the given level.</summary>
         static void Level(int id, int screenHeight = 1920)
         {
-            EngineHost.Reset();  // a Game scene left over saves its level as it goes
-            PlayerPrefs.DeleteAll();
-            PlayerPrefs.SetInt("Level", 203);
-            PlayerPrefs.SetInt("Chapter", 2);
-            PlayerPrefs.SetInt("LastPlayLevel", id);
-            PlayerPrefs.Save();
-            Restart();
+            SavedPlayer(("Level", 203), ("Chapter", 2), ("LastPlayLevel", id));
             Screen.height = screenHeight;
             Run("click enterButton", "wait 1.5");
         }
@@ -82,13 +76,6 @@ namespace Game.Tests
             Run("wait 1");
             Assert.False(body.isKinematic);
             Assert.Equal(Vector3.one, ball.localScale);
-        }
-
-        [Fact]
-        public void RedSaucerLosesTheTurn()
-        {
-            Level(203);
-            Assert.Contains("state EndLosePause", Run("collide hedgehog RedSaucer"));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -11,26 +12,19 @@ namespace Game.Tests
     public class CoinPopupTests
     {
         /// <summary>A player with this saved state (a later day than the first login when asked).</summary>
-        static void Player(int level, bool laterDay = false, long giftClaimedSecondsAgo = 0, bool adsReady = true)
+        static void Player(int level, bool laterDay = false, long giftClaimedSecondsAgo = 0)
         {
-            // The last game's teardown may still save (DrawingGame.OnDestroy): it goes first.
-            EngineHost.Reset();
-            PlayerPrefs.DeleteAll();
-            PlayerPrefs.SetInt("Level", level);
-            PlayerPrefs.SetInt("LastPlayLevel", level);
-            PlayerPrefs.SetInt("Chapter", level / 100);
+            var prefs = new List<(string, object)> { ("Level", level), ("LastPlayLevel", level), ("Chapter", level / 100) };
             if (laterDay)
             {
-                PlayerPrefs.SetInt("FirstLoginDay", 20000);
+                prefs.Add(("FirstLoginDay", 20000));
             }
             if (giftClaimedSecondsAgo > 0)
             {
                 long now = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
-                PlayerPrefs.SetString("DailyGoldGetTime", (now - giftClaimedSecondsAgo).ToString());
+                prefs.Add(("DailyGoldGetTime", (now - giftClaimedSecondsAgo).ToString()));
             }
-            PlayerPrefs.Save();
-            NativeSdk.AdsManager.unitsReady = adsReady;
-            Restart();
+            SavedPlayer(prefs.ToArray());
         }
 
         /// <summary>Enters the player's level and wins it: the ball hits the worker.</summary>
@@ -57,9 +51,9 @@ namespace Game.Tests
         public void ShopsOpenedInTheLevelResumeItWhenClosed()
         {
             // Short of gold with no video ready, the HUD's hint opens the shop.
-            Player(201, adsReady: false);
-            try
+            WithAdsReady(false, () =>
             {
+                Player(201);
                 Run("click enterButton", "wait 2");
                 Assert.Contains("ShopView", Line(Run("click hint_btn"), "~ views"));
                 Run("click close_btn");
@@ -71,11 +65,7 @@ namespace Game.Tests
                     Run("click closeButton");
                     Assert.StartsWith("InLevel ", Line(Run("show"), "state"));
                 }
-            }
-            finally
-            {
-                NativeSdk.AdsManager.unitsReady = true;
-            }
+            });
         }
 
         [Fact]

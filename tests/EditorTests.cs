@@ -60,19 +60,8 @@ namespace Game.Tests
         [Fact]
         public void MassIsSetAndSavedToTheCsvItLoads()
         {
-            string shipped = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS");
-            string dir = Path.Combine(Path.GetTempPath(), "t8-streaming-" + Environment.ProcessId);
-            string csv = Path.Combine(dir, "editormass.csv");
-            foreach (string file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
-            {
-                string to = Path.Combine(dir, Path.GetRelativePath(Application.streamingAssetsPath, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to, true);
-            }
             // A later row wins; empty and one-column rows are skipped.
-            File.WriteAllText(csv, "Box,2,\r\nBox,4,\r\n\r\nbad\r\nLiquidWater,0.5,\r\nPlank,1,");
-            Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", dir);
-            try
+            WithStreamingCopy(dir => File.WriteAllText(Path.Combine(dir, "editormass.csv"), "Box,2,\r\nBox,4,\r\n\r\nbad\r\nLiquidWater,0.5,\r\nPlank,1,"), dir =>
             {
                 NewPlayer("LevelEditor");
                 Assert.Contains("input \"LiquidWate 质量=0.5\"", Run("click LiquidWater"));
@@ -81,14 +70,9 @@ namespace Game.Tests
 
                 Assert.Contains("\"保存质量配置成功\"", Run("click SaveBtn"));
                 // Written over the file it was read from, nothing left of the longer old text.
-                Assert.Equal("Box,4,\r\nLiquidWater,1,\r\nPlank,1,", File.ReadAllText(csv));
+                Assert.Equal("Box,4,\r\nLiquidWater,1,\r\nPlank,1,", File.ReadAllText(Path.Combine(dir, "editormass.csv")));
                 Assert.False(File.Exists(Path.Combine(dir, "massConfig.csv")));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", shipped);
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         [Fact]

@@ -14,22 +14,6 @@ namespace Game.Tests
         static GameStatus Status => Assets.Get<GameStatus>();
         static DataStore Store => DataManager.Instance.dataStore;
 
-        /// <summary>A player who has reached that level (PlayerPrefs as the game keeps them); the last
-        /// test's game is ended first, as its OnDestroy saves its own progress.</summary>
-        static void SavedPlayer(int level, int chapter = 1, int inkUsed101 = -1)
-        {
-            EngineHost.Reset();
-            PlayerPrefs.DeleteAll();
-            PlayerPrefs.SetInt("Level", level);
-            PlayerPrefs.SetInt("Chapter", chapter);
-            if (inkUsed101 >= 0)
-            {
-                PlayerPrefs.SetInt("InkUsed101", inkUsed101);
-            }
-            PlayerPrefs.Save();
-            Restart();
-        }
-
         /// <summary>Main page, chapters, the chapter, then the level's tile.</summary>
         static string OpenLevel(int chapter, int item, string wait = "wait 1") => Run("click chaptersButton",
             "click Chapter" + chapter + "/chapter_Button", "click LevelItem" + item + "/page_btn", wait);
@@ -122,7 +106,7 @@ namespace Game.Tests
         [Fact]
         public void Win_DanceAlienOnLastLevelOfChapterOpensNextChapter()
         {
-            SavedPlayer(103);
+            SavedPlayer(("Level", 103), ("Chapter", 1));
             OpenLevel(1, 3, "");
             Assert.Equal(TurnState.start, Status.turnState.Value);
             Run("wait 2");
@@ -143,7 +127,7 @@ namespace Game.Tests
         [Fact]
         public void Win_ReplayWithMoreInkKeepsRecordAndUnlock()
         {
-            SavedPlayer(103, 1, 10);
+            SavedPlayer(("Level", 103), ("Chapter", 1), ("InkUsed101", 10));
             OpenLevel(1, 1);
             // 1152 pixels: 60 ink, two stars.
             Run("drag 100,1000 1000,1000 1000,748");
@@ -159,7 +143,7 @@ namespace Game.Tests
         [Fact]
         public void Lose_BallOffScreenOrRedSaucerRestartsAfterThreeSeconds()
         {
-            SavedPlayer(103);
+            SavedPlayer(("Level", 103), ("Chapter", 1));
             OpenLevel(1, 3);
             var ball = Commands.Find("GameManager/hedgehog");
             // The physics host's part: the ball has fallen below the screen.
@@ -224,7 +208,7 @@ namespace Game.Tests
         [Fact]
         public void Restart_FromHudReloadsLevelAndDanceAlienSkipsEntrance()
         {
-            SavedPlayer(103);
+            SavedPlayer(("Level", 103), ("Chapter", 1));
             OpenLevel(1, 3, "");
             Run("drag 100,1000 500,1000");
             Assert.Equal(TurnState.start, Status.turnState.Value);

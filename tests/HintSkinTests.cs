@@ -11,45 +11,6 @@ namespace Game.Tests
 {
     public class HintSkinTests
     {
-        /// <summary>A saved player (PlayerPrefs as the game keeps them), the program started again.</summary>
-        static void Saved(params (string key, int value)[] prefs)
-        {
-            Clean();
-            PlayerPrefs.DeleteAll();
-            foreach (var (key, value) in prefs)
-            {
-                PlayerPrefs.SetInt(key, value);
-            }
-            PlayerPrefs.Save();
-            Restart();
-        }
-
-        /// <summary>
-        /// Ends the last test's scene first: its DrawingGame.OnDestroy saves LastPlayLevel, which would
-        /// outlive a DeleteAll made before the start's own reset.
-        /// </summary>
-        static void Clean() => EngineHost.Reset();
-
-        static void Fresh()
-        {
-            Clean();
-            NewPlayer();
-        }
-
-        /// <summary>A run with no rewarded ad ready (the hint is then paid with gold).</summary>
-        static void WithoutAds(Action play)
-        {
-            NativeSdk.AdsManager.unitsReady = false;
-            try
-            {
-                play();
-            }
-            finally
-            {
-                NativeSdk.AdsManager.unitsReady = true;
-            }
-        }
-
         static string Show() => Run("show");
 
         /// <summary>The hint lines on screen: (count, last point of the last line).</summary>
@@ -70,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void FreeHint_SecondLevelTapReloadsWithHintLinesAndFinger()
         {
-            Fresh();
+            NewPlayer();
             Run("click enterButton", "wait 2", "collide hedgehog WorkerBoy", "wait 5", "click next_btn", "wait 2");
             string shown = Show();
             Assert.Contains("level_txt: \"LEVEL 2\"", shown);
@@ -91,9 +52,9 @@ namespace Game.Tests
         [Fact]
         public void GoldHint_PaysSavedAndShownGoldThenOpensShopWhenShort()
         {
-            WithoutAds(() =>
+            WithAdsReady(false, () =>
             {
-                Saved(("Level", 201), ("Chapter", 2), ("Gold", 150));
+                SavedPlayer(("Level", 201), ("Chapter", 2), ("Gold", 150));
                 Run("click enterButton", "wait 2");
                 string shown = Show();
                 Assert.Contains("level_txt: \"LEVEL 4\"", shown);
@@ -120,7 +81,7 @@ namespace Game.Tests
         [Fact]
         public void GuideHint_FirstLevelShowsGuideTextAndHintLineOnceIdle()
         {
-            Fresh();
+            NewPlayer();
             string entered = Run("click enterButton", "wait 2");
             Assert.True(entered.IndexOf("> turn idle") < entered.IndexOf("HintTools/HintLine"), entered);
             Assert.Contains("DrawingGame/hintText: \"Draw a line so the hedgehog rolls to the worker\"", entered);
@@ -137,9 +98,9 @@ namespace Game.Tests
         public void VipHints_LastWhileTimesRemainThenGold()
         {
             int today = (int)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalDays;
-            WithoutAds(() =>
+            WithAdsReady(false, () =>
             {
-                Saved(("Level", 201), ("Chapter", 2), ("Gold", 150), ("VIP", 1), ("LoginDay", today), ("VIPHintTimes", 1));
+                SavedPlayer(("Level", 201), ("Chapter", 2), ("Gold", 150), ("VIP", 1), ("LoginDay", today), ("VIPHintTimes", 1));
                 Run("click enterButton", "wait 2");
                 Assert.DoesNotContain("Icon", Show());
 
@@ -158,7 +119,7 @@ namespace Game.Tests
         [Fact]
         public void Prompts_FingerAndHintJumpInAfterTheirDelaysThenHide()
         {
-            Saved(("Level", 102), ("Chapter", 1));
+            SavedPlayer(("Level", 102), ("Chapter", 1));
             Run("click enterButton", "wait 1");
             Assert.DoesNotContain("DrawingGame/finger", Run("wait 3"));
             Assert.Contains("+ DrawingGame/finger: image", Run("wait 1"));
@@ -182,7 +143,7 @@ namespace Game.Tests
         [Fact]
         public void Skins_BackgroundAndInkFollowSelectionAtOnceAndAtStart()
         {
-            Fresh();
+            NewPlayer();
             Run("click enterButton", "wait 2");
             Assert.Contains("BackgroundCanvas/background: image BackGround1", Show());
 

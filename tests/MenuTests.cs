@@ -13,16 +13,7 @@ namespace Game.Tests
         /// A returning player: level 102 unlocked, level 101 last played and won with 60 ink (two
         /// stars), then the program started again.
         /// </summary>
-        static void ReturningPlayer()
-        {
-            PlayerPrefs.DeleteAll();
-            PlayerPrefs.SetInt("Level", 102);
-            PlayerPrefs.SetInt("Chapter", 1);
-            PlayerPrefs.SetInt("LastPlayLevel", 101);
-            PlayerPrefs.SetInt("InkUsed101", 60);
-            PlayerPrefs.Save();
-            Restart();
-        }
+        static void ReturningPlayer() => SavedPlayer(("Level", 102), ("Chapter", 1), ("LastPlayLevel", 101), ("InkUsed101", 60));
 
         static string Show() => Run("show");
 

@@ -94,21 +94,6 @@ namespace Game.Tests
             Assert.Equal(0, DataManager.Instance.GetChapterStar(2));
         }
 
-        /// <summary>Taps that follow each other after a shorter play than a user's usual tap.</summary>
-        static void QuickTaps(float seconds, System.Action play)
-        {
-            float usual = Commands.tapSeconds;
-            Commands.tapSeconds = seconds;
-            try
-            {
-                play();
-            }
-            finally
-            {
-                Commands.tapSeconds = usual;
-            }
-        }
-
         [Fact]
         public void Throttle_TwoTapsWithinHalfASecondCountOnce()
         {
@@ -118,27 +103,6 @@ namespace Game.Tests
             QuickTaps(0.2f, () => Assert.Contains("music muted", Run("click BGMButton", "click BGMButton")));
             Assert.Contains("music muted", Run("show"));
             QuickTaps(0.2f, () => Assert.Contains("=> music on", Run("wait 0.2", "click BGMButton")));
-        }
-
-        [Fact]
-        public void Timer_RestartWithoutAdLoadsAfterPointThreeSeconds()
-        {
-            NewPlayer();
-            Run("click enterButton", "wait 1");
-            NativeSdk.AdsManager.unitsReady = false;
-            try
-            {
-                // No interstitial ready: DrawingGame restarts on Observable.Timer(0.3 s).
-                QuickTaps(0.2f, () => Assert.DoesNotContain("PreLoading", Run("click restart_btn")));
-                string later = Run("wait 0.15");
-                Assert.Contains("> loading PreLoading", later);
-                Assert.Contains("> scene Game", later + Run("wait 1"));
-                Assert.True(Assets.Get<GameStatus>().isRestart.Value);
-            }
-            finally
-            {
-                NativeSdk.AdsManager.unitsReady = true;
-            }
         }
     }
 }

@@ -24,19 +24,6 @@ namespace Game.Tests
                 WinLevel1, "wait 5", "click next_btn", "wait 3");
         }
 
-        static void WithAdsReady(bool ready, Action act)
-        {
-            NativeSdk.AdsManager.unitsReady = ready;
-            try
-            {
-                act();
-            }
-            finally
-            {
-                NativeSdk.AdsManager.unitsReady = true;
-            }
-        }
-
         [Fact]
         public void LossShowsFailInterstitialAndRestartsWhenItCloses()
         {
@@ -64,18 +51,13 @@ namespace Game.Tests
             {
                 NewPlayer();
                 Run("click enterButton", "wait 1");
-                float tap = Commands.tapSeconds;
-                Commands.tapSeconds = 0.25f;
-                try
-                {
-                    Assert.DoesNotContain("loading PreLoading", Run("click restart_btn"));
-                }
-                finally
-                {
-                    Commands.tapSeconds = tap;
-                }
-                Assert.Contains("> loading PreLoading", Run("wait 0.1"));
+                // No interstitial ready: DrawingGame restarts on Observable.Timer(0.3 s).
+                QuickTaps(0.25f, () => Assert.DoesNotContain("PreLoading", Run("click restart_btn")));
+                string later = Run("wait 0.1");
+                Assert.Contains("> loading PreLoading", later);
                 Assert.DoesNotContain("showInterstitial", Run("events"));
+                Assert.Contains("> scene Game", later + Run("wait 1"));
+                Assert.True(Assets.Get<GameStatus>().isRestart.Value);
             });
         }
 
@@ -144,30 +126,15 @@ namespace Game.Tests
         [Fact]
         public void RemoteConfigSetsTheHintFreeLevels()
         {
-            string shipped = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS");
-            string dir = Path.Combine(Path.GetTempPath(), "t7-streaming-" + Environment.ProcessId);
-            foreach (string file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
-            {
-                string to = Path.Combine(dir, Path.GetRelativePath(Application.streamingAssetsPath, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to, true);
-            }
             // Only one key: the others keep their defaults.
-            File.WriteAllText(Path.Combine(dir, "remoteConfig.json"), "{\"ad_rv_hint_free_levels\": \"1\"}");
-            Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", dir);
-            try
+            WithStreamingCopy(dir => File.WriteAllText(Path.Combine(dir, "remoteConfig.json"), "{\"ad_rv_hint_free_levels\": \"1\"}"), _ =>
             {
                 NewPlayer();
                 Assert.Equal(1, DataManager.Instance.remoteAdCfg.ad_rv_hint_free_levels);
                 Run("click enterButton", "wait 1", WinLevel1, "wait 5", "click next_btn", "wait 2");
                 // Level 2 is past the free levels: with an ad ready the hint offers the video.
                 Assert.Contains("DrawingGame/hint_btn/videoIcon: image", Run("show"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS", shipped);
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         static string GooglePlayReceipt(string productId, object developerPayload)

@@ -1,12 +1,11 @@
-// Stands in for DOTween Pro's DOTweenAnimation: an inspector-set tween of its own object (move, rotate,
-// scale or fade), made in Awake, played at once if autoPlay. It is never auto-killed, so DORestart can
-// always rewind it to the values it started from.
+// Stands in for DOTween Pro's DOTweenAnimation: an inspector-set tween of its own object (scale), made in
+// Awake and played at once. It is never auto-killed, so DORestart can always rewind it to the values it
+// started from.
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum DOTweenAnimationType { None, Move, LocalMove, Rotate, LocalRotate, Scale, Fade }
+    public enum DOTweenAnimationType { None, Scale }
 
     public class DOTweenAnimation : MonoBehaviour
     {
@@ -15,20 +14,14 @@ namespace DG.Tweening
         public Ease easeType = Ease.OutQuad;
         public int loops = 1;
         public LoopType loopType;
-        public string id = "";
-        public bool isIndependentUpdate, autoPlay = true;
+        public bool isIndependentUpdate;
         public Vector3 endValueV3 = Vector3.one;
-        public float endValueFloat;
 
         Tween tween;
 
         void Awake()
         {
             Create();
-            if (!autoPlay)
-            {
-                tween?.Pause();
-            }
         }
 
         void OnDestroy() => tween?.Kill();
@@ -40,33 +33,8 @@ namespace DG.Tweening
             Tweener tw = null;
             switch (animationType)
             {
-                case DOTweenAnimationType.Move:
-                    tw = t.DOMove(end, duration);
-                    break;
-                case DOTweenAnimationType.LocalMove:
-                    tw = ShortcutExtensions.Make(t, duration, () =>
-                    {
-                        Vector3 a = t.localPosition;
-                        return x => t.localPosition = a + (end - a) * x;
-                    });
-                    break;
-                case DOTweenAnimationType.Rotate:
-                    tw = t.DORotate(end, duration);
-                    break;
-                case DOTweenAnimationType.LocalRotate:
-                    tw = ShortcutExtensions.Make(t, duration, () =>
-                    {
-                        Vector3 a = t.localEulerAngles;
-                        return x => t.localEulerAngles = a + (end - a) * x;
-                    });
-                    break;
                 case DOTweenAnimationType.Scale:
                     tw = t.DOScale(end, duration);
-                    break;
-                case DOTweenAnimationType.Fade:
-                    Graphic g = GetComponent<Graphic>();
-                    SpriteRenderer s = GetComponent<SpriteRenderer>();
-                    tw = g != null ? g.DOFade(endValueFloat, duration) : s != null ? s.DOFade(endValueFloat, duration) : null;
                     break;
             }
             if (tw == null)
@@ -74,10 +42,6 @@ namespace DG.Tweening
                 return;
             }
             tw.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetUpdate(isIndependentUpdate).SetAutoKill(false);
-            if (!string.IsNullOrEmpty(id))
-            {
-                tw.SetId(id);
-            }
             tween = tw;
         }
 

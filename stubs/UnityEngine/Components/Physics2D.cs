@@ -2,7 +2,6 @@
 // and the 3D Collision/Collider types UniRx names. Nothing is simulated: bodies and colliders keep their fields,
 // queries find nothing, and the host reports contacts with Physics2D.SendCollision/SendTrigger.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -118,13 +117,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-            if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
-        }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
 
         // Queries: there is no physics world, so they find nothing.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer, SpriteRenderer, LineRenderer, MeshRenderer/MeshFilter, Material, Shader,
+// Stand-in for UnityEngine.Renderer, SpriteRenderer, LineRenderer, MeshRenderer, Material, Shader,
 // ParticleSystem and UnityEngine.Rendering.SortingGroup: they keep what is set on them; nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         public Shader shader;
         public Color color = Color.white;
-        Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
 
         Material()
         {
@@ -41,11 +40,9 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             color = source.color;
-            textureScales = new Dictionary<string, Vector2>(source.textureScales);
         }
 
-        public void SetTextureScale(string key, Vector2 scale) => textureScales[key] = scale;
-        public Vector2 GetTextureScale(string key) => textureScales.TryGetValue(key, out Vector2 s) ? s : Vector2.one;
+        public void SetTextureScale(string key, Vector2 scale) { }
     }
 
     public class Renderer : Component
@@ -76,12 +73,8 @@ namespace UnityEngine
         }
     }
 
-    // Primitives (GameObject.CreatePrimitive) get these; meshes hold no geometry here.
+    // Primitives (GameObject.CreatePrimitive) get this; meshes hold no geometry here.
     public class MeshRenderer : Renderer
-    {
-    }
-
-    public class MeshFilter : Component
     {
     }
 

@@ -1,5 +1,6 @@
-// Instantiate's copy, after Unity's serializer: serialized fields are copied, references into the copied hierarchy
-// are re-pointed to the copies, references outside it kept, [Serializable] plain objects, lists and arrays deep-copied.
+// Stand-in for Unity's serializer copy behind Object.Instantiate.
+// Serialized fields are copied, references into the copied hierarchy are re-pointed to the copies, references outside
+// it kept, [Serializable] plain objects, lists and arrays deep-copied.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -171,7 +172,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, src.transform is RectTransform)
             {
-                activeFlag = src.activeFlag, tag = src.tag, layer = src.layer, hideFlags = src.hideFlags,
+                activeFlag = src.activeFlag, tag = src.tag, layer = src.layer,
             };
             map[src] = go;
             map[src.transform] = go.transform;

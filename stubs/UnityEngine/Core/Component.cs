@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour and ScriptableObject (messages, coroutines, Invoke).
+// Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour and ScriptableObject (messages, coroutines).
 using System;
 using System.Collections;
 
@@ -81,20 +81,9 @@ namespace UnityEngine
                 Debug.LogWarning("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Coroutine.Start(this, routine, null);
+            return Coroutine.Start(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName, object value = null) =>
-            EngineHost.CallByNameResult(this, methodName, value) is IEnumerator e ? Coroutine.Start(this, e, methodName) : null;
-
-        public void StopCoroutine(IEnumerator routine) => Coroutine.Stop(this, c => c.root == routine);
-        public void StopCoroutine(Coroutine routine) => Coroutine.Stop(this, c => c == routine);
-        public void StopCoroutine(string methodName) => Coroutine.Stop(this, c => c.methodName == methodName);
-        public void StopAllCoroutines() => Coroutine.Stop(this, c => true);
-        public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke(string methodName = null) => EngineHost.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName = null) => EngineHost.IsInvoking(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -57,13 +57,6 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal int stage;
@@ -72,7 +65,6 @@ namespace UnityEngine
 
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
 
         public event Action<AsyncOperation> completed
         {
@@ -83,12 +75,12 @@ namespace UnityEngine
             remove => onCompleted -= value;
         }
 
-        // One step per frame: 0.5, 0.9, then (when allowed) the work runs and the operation is done.
+        // One step per frame: 0.5, 0.9, then the work runs and the operation is done.
         internal bool Step()
         {
             if (isDone) return true;
             progress = ++stage == 1 ? 0.5f : 0.9f;
-            if (stage < 3 || !allowSceneActivation) return false;
+            if (stage < 3) return false;
             finish?.Invoke();
             Complete();
             return true;
@@ -111,8 +103,6 @@ namespace UnityEngine
         static int fixedSteps;
 
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string methodName;
         internal bool finished;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitFor;
@@ -120,9 +110,9 @@ namespace UnityEngine
         int yieldFrame, yieldFixed;
         Phase phase;
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             all.Add(c);
             c.Step();

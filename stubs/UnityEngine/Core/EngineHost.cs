@@ -1,10 +1,8 @@
-// Host API (not Unity's): the player loop and the registries behind the engine stand-in. The start program and
-// the tests drive the game with Frame()/Run(), register scenes, resources and prefabs, and Reset() between tests.
+// Host side of the engine stand-in: Unity's player loop and scene loading, driven by the start program.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -12,9 +10,6 @@ namespace UnityEngine
     public static class EngineHost
     {
         public static float frameStep = 1f / 60f;
-        // Exceptions thrown by game code in messages are logged, as Unity does; tests may make them propagate.
-        public static bool rethrow;
-        public static Exception lastException;
         // (scaledDelta, unscaledDelta) once a frame, after Update and the coroutines.
         public static event Action<float, float> Ticking;
 
@@ -28,15 +23,13 @@ namespace UnityEngine
         static readonly List<ScriptableObject> scriptables = new List<ScriptableObject>();
         static readonly List<Object> pending = new List<Object>();
         static readonly List<(Object obj, double at)> destroys = new List<(Object, double)>();
-        static readonly List<(MonoBehaviour owner, string method, double at, float rate)> invokes = new List<(MonoBehaviour, string, double, float)>();
         static readonly List<AsyncOperation> ops = new List<AsyncOperation>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly List<string> sceneOrder = new List<string>();
         internal static readonly List<(string path, Object asset)> resources = new List<(string, Object)>();
 
         // ---------------------------------------------------------------- host API
 
-        // One frame: FixedUpdate steps (and WaitForFixedUpdate), Update, Invoke, coroutines, Ticking, LateUpdate,
+        // One frame: FixedUpdate steps (and WaitForFixedUpdate), Update, coroutines, Ticking, LateUpdate,
         // WaitForEndOfFrame, pending destroys, then scene loads.
         public static void Frame()
         {
@@ -66,7 +59,6 @@ namespace UnityEngine
                 }
                 RunStarts();
                 Each("Update");
-                RunInvokes();
                 Coroutine.Run(Coroutine.Phase.Update);
                 Ticking?.Invoke(Time.delta, Time.unscaledDelta);
                 Each("LateUpdate");
@@ -90,16 +82,8 @@ namespace UnityEngine
             }
         }
 
-        // Plays frames until that much unscaled time has passed.
-        public static void Run(float seconds)
-        {
-            double end = Time.unscaledNow + seconds - 1e-6;
-            while (Time.unscaledNow < end) Frame();
-        }
-
         public static void RegisterScene(string name, Action build)
         {
-            if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
             scenes[name] = build;
         }
 
@@ -139,15 +123,6 @@ namespace UnityEngine
             }
         }
 
-        // Sends a message (e.g. "OnApplicationPause", true) to every awake component.
-        public static void Broadcast(string message, object arg = null)
-        {
-            foreach (Component c in behaviours.ToArray())
-            {
-                if (!c.destroyed && c.awoken) CallByName(c, message, arg);
-            }
-        }
-
         // Tests: destroys every object, clears scenes, resources, time, input; PlayerPrefs re-read from the file.
         public static void Reset()
         {
@@ -155,7 +130,7 @@ namespace UnityEngine
             {
                 if (go.tr.parentTr == null) Kill(go);
             }
-            foreach (IList l in new IList[] { objects, behaviours, scriptables, pending, destroys, invokes, ops, sceneOrder, resources, Coroutine.all })
+            foreach (IList l in new IList[] { objects, behaviours, scriptables, pending, destroys, ops, resources, Coroutine.all })
             {
                 l.Clear();
             }
@@ -163,7 +138,6 @@ namespace UnityEngine
             sceneRequest = null;
             deferDepth = prefabDepth = 0;
             frameStep = 1f / 60f;
-            lastException = null;
             Screen.width = 1080;
             Screen.height = 1920;
             Time.Reset();
@@ -209,9 +183,7 @@ namespace UnityEngine
 
         internal static void Report(Exception e)
         {
-            lastException = e;
             Debug.LogException(e);
-            if (rethrow) ExceptionDispatchInfo.Capture(e).Throw();
         }
 
         static object Call(object target, MethodInfo m, object[] args = null)
@@ -233,12 +205,6 @@ namespace UnityEngine
             MethodInfo m = Pick(target, name, value);
             Call(target, m, m == null || m.GetParameters().Length == 0 ? null : new[] { value });
             return m != null;
-        }
-
-        internal static object CallByNameResult(Object target, string name, object value)
-        {
-            MethodInfo m = Pick(target, name, value);
-            return Call(target, m, m == null || m.GetParameters().Length == 0 ? null : new[] { value });
         }
 
         static MethodInfo Pick(Object target, string name, object value)
@@ -294,17 +260,6 @@ namespace UnityEngine
                     if (!c.destroyed && !c.dying && type.IsInstanceOfType(c)) yield return c;
                 }
             }
-        }
-
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (GameObject go in LiveObjects())
-            {
-                if (go.tr == t) return i;
-                if (go.tr.parentTr == null) i++;
-            }
-            return 0;
         }
 
         internal static void Attach(GameObject go, Component c)
@@ -433,7 +388,7 @@ namespace UnityEngine
             }
         }
 
-        // ---------------------------------------------------------------- destroy, invoke, scenes
+        // ---------------------------------------------------------------- destroy, scenes
 
         internal static void ScheduleDestroy(Object obj, float t) => destroys.Add((obj, t > 0f ? Time.now + t : double.MinValue));
 
@@ -501,30 +456,6 @@ namespace UnityEngine
             go.tr.children.ForEach(t => Gather(t.go, all));
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
-            invokes.Add((owner, method, Time.now + time, rate));
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
-
-        static void RunInvokes()
-        {
-            invokes.RemoveAll(e => e.owner.destroyed);
-            for (int i = 0; i < invokes.Count; i++)
-            {
-                var e = invokes[i];
-                if (Time.now + 1e-6 < e.at)
-                {
-                    continue;
-                }
-                if (e.rate > 0f) invokes[i] = (e.owner, e.method, e.at + e.rate, e.rate); else invokes.RemoveAt(i--);
-                CallByName(e.owner, e.method, null);
-            }
-        }
-
         internal static void RequestScene(string name, LoadSceneMode mode)
         {
             if (!inFrame)
@@ -565,7 +496,7 @@ namespace UnityEngine
                 }
                 destroys.RemoveAll(d => d.obj.destroyed);
             }
-            SceneManager.SetActive(new Scene(name, sceneOrder.IndexOf(name)), mode, () => Batch(build));
+            SceneManager.SetActive(new Scene(name), mode, () => Batch(build));
         }
     }
 }

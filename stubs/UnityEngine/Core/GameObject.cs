@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.GameObject: components, active state, tag/layer, Find and SendMessage.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -12,7 +11,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal Transform tr;
         [NonSerialized] internal bool activeFlag = true, isAsset, dontDestroy;
-        [NonSerialized] internal Scene sceneOf;
         string tagName = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -31,7 +29,6 @@ namespace UnityEngine
         {
             this.name = name;
             isAsset = EngineHost.prefabDepth > 0;
-            sceneOf = SceneManager.GetActiveScene();
             tr = rect ? new RectTransform() : new Transform();
             tr.go = this;
             components.Add(tr);
@@ -41,7 +38,6 @@ namespace UnityEngine
         public Transform transform => tr;
         public GameObject gameObject => this;
         public int layer { get; set; }
-        public Scene scene => dontDestroy ? new Scene("DontDestroyOnLoad", -1) : sceneOf;
         public bool activeSelf => activeFlag;
 
         public string tag

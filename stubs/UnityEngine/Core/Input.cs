@@ -4,16 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
@@ -30,7 +25,7 @@ namespace UnityEngine
         // Host-set state, and the edges seen at the start of the current frame.
         static readonly HashSet<int> held = new HashSet<int>(), downPending = new HashSet<int>(), upPending = new HashSet<int>();
         static HashSet<int> down = new HashSet<int>(), up = new HashSet<int>();
-        static Vector3 mouse, lastMouse, mouseDelta;
+        static Vector3 mouse;
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition => mouse;
@@ -54,24 +49,19 @@ namespace UnityEngine
             up = new HashSet<int>(upPending);
             downPending.Clear();
             upPending.Clear();
-            mouseDelta = mouse - lastMouse;
-            lastMouse = mouse;
         }
 
         internal static void Reset()
         {
             foreach (var s in new[] { held, downPending, upPending, down, up }) s.Clear();
-            mouse = lastMouse = mouseDelta = Vector3.zero;
+            mouse = Vector3.zero;
             multiTouchEnabled = true;
         }
 
         public static bool GetMouseButton(int button) => held.Contains((int)KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains((int)KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains((int)KeyCode.Mouse0 + button);
-        public static bool GetKey(KeyCode key) => held.Contains((int)key);
         public static bool GetKeyDown(KeyCode key) => down.Contains((int)key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains((int)key);
-        public static bool anyKey => held.Count > 0;
 
         public static int touchCount => GetMouseButton(0) || GetMouseButtonDown(0) || GetMouseButtonUp(0) ? 1 : 0;
 
@@ -81,14 +71,9 @@ namespace UnityEngine
             {
                 throw new ArgumentException("Index out of bounds.");
             }
-            var delta = new Vector2(mouseDelta.x, mouseDelta.y);
-            TouchPhase phase = GetMouseButtonDown(0) ? TouchPhase.Began
-                : !GetMouseButton(0) ? TouchPhase.Ended
-                : delta.x != 0f || delta.y != 0f ? TouchPhase.Moved : TouchPhase.Stationary;
             return new Touch
             {
-                position = new Vector2(mouse.x, mouse.y), deltaPosition = delta, deltaTime = Time.unscaledDeltaTime,
-                tapCount = 1, phase = phase,
+                position = new Vector2(mouse.x, mouse.y), deltaTime = Time.unscaledDeltaTime,
             };
         }
     }

@@ -4,12 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags
-    {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
-    }
-
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     public class Object
@@ -20,15 +14,11 @@ namespace UnityEngine
         [NonSerialized] internal bool dying; // in OnDisable/OnDestroy of a destroy: no longer found
         [NonSerialized] string objName = "";
 
-        public HideFlags hideFlags { get; set; }
-
         public virtual string name
         {
             get => objName;
             set => objName = value;
         }
-
-        public int GetInstanceID() => instanceId;
 
         public override int GetHashCode() => instanceId;
 

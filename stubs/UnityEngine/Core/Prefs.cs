@@ -78,11 +78,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object o) && o is string v ? v : defaultValue;
         public static bool HasKey(string key) => Data.ContainsKey(key);
 
-        public static void DeleteKey(string key)
-        {
-            if (Data.Remove(key)) Save();
-        }
-
         public static void DeleteAll()
         {
             Data.Clear();
@@ -118,26 +113,6 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         };
-
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
-
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json))
-            {
-                return null;
-            }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            }
-            return JsonConvert.DeserializeObject(json, type, settings);
-        }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {

@@ -10,31 +10,16 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; }
-        public int buildIndex { get; }
-        public bool isLoaded => name != null && SceneManager.GetActiveScene().name == name;
 
-        internal Scene(string name, int buildIndex)
+        internal Scene(string name)
         {
             this.name = name;
-            this.buildIndex = buildIndex;
-        }
-
-        public bool IsValid() => name != null;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject go in EngineHost.LiveObjects())
-            {
-                if (go.tr.parentTr == null && go.scene.name == name) list.Add(go);
-            }
-            return list.ToArray();
         }
     }
 
     public static class SceneManager
     {
-        static Scene active = new Scene(null, -1);
+        static Scene active = new Scene(null);
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
@@ -53,7 +38,7 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(s, mode);
         }
 
-        internal static void Reset() => active = new Scene(null, -1);
+        internal static void Reset() => active = new Scene(null);
     }
 }
 

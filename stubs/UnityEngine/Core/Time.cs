@@ -45,7 +45,6 @@ namespace UnityEngine
         // Host switches: Log/LogWarning lines are off by default (env GAME_LOG=1 turns them on), errors on.
         public static bool echo = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
         public static bool echoErrors = true;
-        public static bool isDebugBuild => false;
         public static event Action<string, string, LogType> logMessageReceived;
 
         static void Write(LogType type, object message)
@@ -60,7 +59,6 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
@@ -74,35 +72,19 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
     public static class Application
     {
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.saga.drawline";
 
-        // Host side: the URLs the game asked to open, and whether it asked to quit.
+        // Host side: the URLs the game asked to open.
         public static readonly List<string> openedUrls = new List<string>();
-        public static bool quitRequested { get; private set; }
 
         public static void OpenURL(string url) => openedUrls.Add(url);
-
-        public static void Quit()
-        {
-            if (!quitRequested)
-            {
-                quitRequested = true;
-                EngineHost.Broadcast("OnApplicationQuit");
-            }
-        }
 
         internal static void Reset()
         {
             openedUrls.Clear();
-            quitRequested = false;
         }
 
         public static string streamingAssetsPath => Setting("GAME_STREAMING_ASSETS") ?? Path.Combine(RepoDir, "data", "StreamingAssets");
@@ -176,14 +158,5 @@ namespace UnityEngine
         public static float Range(float min, float max) => min + (max - min) * value;
 
         public static int Range(int min, int max) => max <= min ? min : min + (int)(Next() % (uint)(max - min));
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double ang = value * 2 * Math.PI, r = Math.Sqrt(value);
-                return new Vector2((float)(r * Math.Cos(ang)), (float)(r * Math.Sin(ang)));
-            }
-        }
     }
 }

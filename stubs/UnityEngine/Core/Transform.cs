@@ -49,13 +49,8 @@ namespace UnityEngine
             return DivScale(v, localScl);
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
         static Vector3 DivScale(Vector3 v, Vector3 s) =>
             new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Rotate(Quaternion.Euler(eulers), relativeTo);
 
@@ -126,20 +121,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public int GetSiblingIndex() => parentTr == null ? EngineHost.RootIndex(this) : parentTr.children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTr != null)
-            {
-                List<Transform> list = parentTr.children;
-                list.Remove(this);
-                list.Insert(Math.Clamp(index, 0, list.Count), this);
-            }
-        }
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         // Copies the local pose (and the rect of a RectTransform) from another transform.
         internal virtual void CopyFrom(Transform src)

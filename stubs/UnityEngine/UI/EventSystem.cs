@@ -66,7 +66,6 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position;
         public InputButton button;
-        public int pointerId;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {

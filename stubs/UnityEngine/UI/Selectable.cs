@@ -1,5 +1,5 @@
 // Stands in for uGUI's controls: Selectable, Button, Toggle, Slider, Scrollbar, Dropdown,
-// InputField and ScrollRect. Setting a value that changes it sends onValueChanged, as in Unity.
+// InputField and ScrollRect. Setting InputField.text to a new value sends onValueChanged, as in Unity.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -44,22 +44,9 @@ namespace UnityEngine.UI
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
-        private bool on;
-
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public bool isOn
-        {
-            get { return on; }
-            set
-            {
-                if (on != value)
-                {
-                    on = value;
-                    onValueChanged.Invoke(on);
-                }
-            }
-        }
+        public bool isOn { get; set; }
     }
 
     public class Slider : Selectable
@@ -67,24 +54,9 @@ namespace UnityEngine.UI
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
 
-        private float current;
-
         public SliderEvent onValueChanged = new SliderEvent();
 
-        // Kept within the default range [0, 1].
-        public virtual float value
-        {
-            get { return current; }
-            set
-            {
-                float next = Mathf.Clamp01(value);
-                if (current != next)
-                {
-                    current = next;
-                    onValueChanged.Invoke(current);
-                }
-            }
-        }
+        public virtual float value { get; set; }
     }
 
     public class Scrollbar : Selectable
@@ -92,23 +64,9 @@ namespace UnityEngine.UI
         [Serializable]
         public class ScrollEvent : UnityEvent<float> { }
 
-        private float current;
-
         public ScrollEvent onValueChanged = new ScrollEvent();
 
-        public float value
-        {
-            get { return current; }
-            set
-            {
-                float next = Mathf.Clamp01(value);
-                if (current != next)
-                {
-                    current = next;
-                    onValueChanged.Invoke(current);
-                }
-            }
-        }
+        public float value { get; set; }
     }
 
     public class Dropdown : Selectable
@@ -116,22 +74,9 @@ namespace UnityEngine.UI
         [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
-        private int current;
-
         public DropdownEvent onValueChanged = new DropdownEvent();
 
-        public int value
-        {
-            get { return current; }
-            set
-            {
-                if (current != value)
-                {
-                    current = value;
-                    onValueChanged.Invoke(current);
-                }
-            }
-        }
+        public int value { get; set; }
     }
 
     public class InputField : Selectable
@@ -168,21 +113,8 @@ namespace UnityEngine.UI
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
-        private Vector2 position;
-
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
-        public Vector2 normalizedPosition
-        {
-            get { return position; }
-            set
-            {
-                if (position != value)
-                {
-                    position = value;
-                    onValueChanged.Invoke(position);
-                }
-            }
-        }
+        public Vector2 normalizedPosition { get; set; }
     }
 }

@@ -33,11 +33,6 @@ namespace UnityEngine.Events
         {
             return calls == null ? Array.Empty<Delegate>() : calls.ToArray();
         }
-
-        public void RemoveAllListeners()
-        {
-            calls?.Clear();
-        }
     }
 
     [Serializable]
