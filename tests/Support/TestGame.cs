@@ -18,6 +18,8 @@ namespace Game.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "line-game-tests-" + Environment.ProcessId);
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA", dir);
+            // Ads start ready whatever the shell says; a test that needs them not ready says so.
+            Environment.SetEnvironmentVariable("GAME_ADS_READY", null);
         }
 
         /// <summary>A first start: nothing saved.</summary>
