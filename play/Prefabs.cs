@@ -57,15 +57,15 @@ namespace Play
             Items();
         }
 
-        /// <summary>The shop items' prefabs and icons, named by ShopCfgManager.json.</summary>
+        /// <summary>The shop items' prefabs and icons, named after the shop type and id (Ball1, Ball1Icon).</summary>
         static void Skins()
         {
             foreach (var shop in Assets.Get<ShopCfgManager>().shops)
             {
                 foreach (var item in shop.items)
                 {
-                    string name = item.prefabName;
-                    item.icon = Assets.Sprite(item.iconName);
+                    string name = shop.shopType.ToString() + item.id;
+                    item.icon = Assets.Sprite(name + "Icon");
                     item.prefab = Make(name, go =>
                     {
                         if (shop.shopType == ShopType.BackGround)

@@ -2,14 +2,12 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// One shop item. The JSON names its prefab and icon; the loader resolves them into the fields.
+/// One shop item. Its prefab and icon are set on the asset; the start names them after the shop type and id (Ball1, Ball1Icon).
 /// </summary>
 [Serializable]
 public class ShopItemCfg
 {
     public int id;
-    public string prefabName;
-    public string iconName;
     public GameObject prefab;
     public Sprite icon;
 }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 
@@ -108,10 +108,6 @@ namespace DG.Tweening
             Make(t, duration, () =>
             {
                 Quaternion q = t.rotation;
-                if (mode == RotateMode.WorldAxisAdd)
-                {
-                    return x => t.rotation = Quaternion.Euler(endValue * x) * q;
-                }
                 if (mode == RotateMode.LocalAxisAdd)
                 {
                     return x => t.rotation = q * Quaternion.Euler(endValue * x);

@@ -14,7 +14,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
     // Same order as DOTween's; each family runs In, Out, InOut (Easing relies on it).
     public enum Ease
@@ -206,7 +206,7 @@ namespace DG.Tweening
             {
                 n = 1 - n;
             }
-            apply(Easing.Eval(ease, n) + (loopType == LoopType.Incremental ? loop : 0));
+            apply(Easing.Eval(ease, n));
         }
     }
 

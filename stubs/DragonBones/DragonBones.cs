@@ -92,22 +92,15 @@ namespace DragonBones
             {
                 return null;
             }
-            return new AnimationState(name, playTimes, list[i].length * (playTimes <= 0 ? 1 : playTimes));
+            return new AnimationState(list[i].length * (playTimes <= 0 ? 1 : playTimes));
         }
     }
 
     public class AnimationState
     {
-        public readonly string name;
-        public readonly int playTimes;
         public readonly float totalTime;
 
-        internal AnimationState(string name, int playTimes, float totalTime)
-        {
-            this.name = name;
-            this.playTimes = playTimes;
-            this.totalTime = totalTime;
-        }
+        internal AnimationState(float totalTime) => this.totalTime = totalTime;
     }
 
     public class UnitySlot

@@ -44,7 +44,6 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata;
 
         public string receipt => StandInStore.ReceiptOf(definition.id);
-        public bool hasReceipt => receipt != null;
     }
 
     public class ProductCollection

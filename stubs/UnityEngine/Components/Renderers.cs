@@ -22,7 +22,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
 
         Material()
@@ -31,13 +30,11 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = shader != null ? shader.name : "";
         }
 
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             color = source.color;
         }

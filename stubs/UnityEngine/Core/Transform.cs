@@ -147,7 +147,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100f, 100f);
 
         // The anchored position is the local position (the anchors meet at the parent's pivot here).
@@ -164,7 +163,7 @@ namespace UnityEngine
             base.CopyFrom(src);
             if (src is RectTransform r)
             {
-                (anchorMin, anchorMax, pivot, sizeDelta) = (r.anchorMin, r.anchorMax, r.pivot, r.sizeDelta);
+                (pivot, sizeDelta) = (r.pivot, r.sizeDelta);
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stands in for uGUI's graphics: Graphic (colour, dirty callbacks), Image, Text, and the
+// Stands in for uGUI's graphics: Graphic (colour; its dirty callbacks never fire), Image, Text, and the
 // VertexHelper/UIVertex mesh data that mesh effects read. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -17,39 +17,20 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
-        private Color graphicColor = Color.white;
-        [System.NonSerialized] private UnityAction onDirtyLayout;
-        [System.NonSerialized] private UnityAction onDirtyVertices;
-        [System.NonSerialized] private UnityAction onDirtyMaterial;
-
-        public virtual Color color
-        {
-            get { return graphicColor; }
-            set
-            {
-                if (graphicColor != value)
-                {
-                    graphicColor = value;
-                    SetVerticesDirty();
-                }
-            }
-        }
+        public virtual Color color { get; set; } = Color.white;
 
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }
         }
 
-        public virtual void SetLayoutDirty() { onDirtyLayout?.Invoke(); }
-        public virtual void SetVerticesDirty() { onDirtyVertices?.Invoke(); }
-        public virtual void SetMaterialDirty() { onDirtyMaterial?.Invoke(); }
-
-        public void RegisterDirtyLayoutCallback(UnityAction action) { onDirtyLayout += action; }
-        public void UnregisterDirtyLayoutCallback(UnityAction action) { onDirtyLayout -= action; }
-        public void RegisterDirtyVerticesCallback(UnityAction action) { onDirtyVertices += action; }
-        public void UnregisterDirtyVerticesCallback(UnityAction action) { onDirtyVertices -= action; }
-        public void RegisterDirtyMaterialCallback(UnityAction action) { onDirtyMaterial += action; }
-        public void UnregisterDirtyMaterialCallback(UnityAction action) { onDirtyMaterial -= action; }
+        // UniRx's Dirty*CallbackAsObservable register here; nothing is drawn, so nothing gets dirty.
+        public void RegisterDirtyLayoutCallback(UnityAction action) { }
+        public void UnregisterDirtyLayoutCallback(UnityAction action) { }
+        public void RegisterDirtyVerticesCallback(UnityAction action) { }
+        public void UnregisterDirtyVerticesCallback(UnityAction action) { }
+        public void RegisterDirtyMaterialCallback(UnityAction action) { }
+        public void UnregisterDirtyMaterialCallback(UnityAction action) { }
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -66,50 +47,17 @@ namespace UnityEngine.UI
             Filled
         }
 
-        private Sprite imageSprite;
-        private Type imageType;
         private float imageFillAmount = 1f;
 
-        public Sprite sprite
-        {
-            get { return imageSprite; }
-            set
-            {
-                if (imageSprite != value)
-                {
-                    imageSprite = value;
-                    SetLayoutDirty();
-                    SetVerticesDirty();
-                }
-            }
-        }
+        public Sprite sprite { get; set; }
 
-        public Type type
-        {
-            get { return imageType; }
-            set
-            {
-                if (imageType != value)
-                {
-                    imageType = value;
-                    SetVerticesDirty();
-                }
-            }
-        }
+        public Type type { get; set; }
 
         // Kept within [0, 1].
         public float fillAmount
         {
             get { return imageFillAmount; }
-            set
-            {
-                float clamped = Mathf.Clamp01(value);
-                if (imageFillAmount != clamped)
-                {
-                    imageFillAmount = clamped;
-                    SetVerticesDirty();
-                }
-            }
+            set { imageFillAmount = Mathf.Clamp01(value); }
         }
     }
 
@@ -121,16 +69,7 @@ namespace UnityEngine.UI
         public virtual string text
         {
             get { return content; }
-            set
-            {
-                string next = value ?? "";
-                if (content != next)
-                {
-                    content = next;
-                    SetLayoutDirty();
-                    SetVerticesDirty();
-                }
-            }
+            set { content = value ?? ""; }
         }
     }
 
