@@ -55,6 +55,7 @@ namespace Play
                     case "wait": Play(float.Parse(rest, CultureInfo.InvariantCulture)); break;
                     case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
                     case "collide": Collide(words[1], words[2]); break;
+                    case "move": Move(words[1], Point(words[2])); break;
                     case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
                     default: return "unknown command: " + words[0] + "\n";
                 }
@@ -165,6 +166,19 @@ namespace Play
             Play(0.1f);
         }
 
+        /// <summary>The physics host's part: an object carried to a world point, then a frame.</summary>
+        static void Move(string what, Vector2 to)
+        {
+            var go = Find(what);
+            if (go == null)
+            {
+                log.Append("no object " + what + "\n");
+                return;
+            }
+            go.transform.position = new Vector3(to.x, to.y, go.transform.position.z);
+            Frame();
+        }
+
         /// <summary>Typing into an input field, then ending the edit.</summary>
         static void Type(string what, string text)
         {
@@ -244,11 +258,8 @@ namespace Play
             Add("state", status.gameState.Value + " turn " + status.turnState.Value + (status.hasHint.Value ? " hint" : ""));
             var dm = DataManager.Instance;
             Add("gold", Assets.Get<IntValue>("playerGold").prop.Value + (dm != null && dm.dataStore != null ? " (saved " + dm.dataStore.gold + ")" : ""));
-            var audio = GameObject.FindWithTag("Audio");
-            if (audio != null)
-            {
-                Add("audio", string.Join(", ", audio.GetComponentsInChildren<AudioSource>(true).Select(a => a.name + (a.mute ? " muted" : " on"))));
-            }
+            // Every sound source loaded or spawned: the Audio object's, the views' and the ball's.
+            Add("audio", string.Join(", ", Object.FindObjectsOfType<AudioSource>(true).Select(a => a.name + (a.mute ? " muted" : " on"))));
             var views = Object.FindObjectsOfType<ViewTypeScript>().Where(v => v.gameObject.activeInHierarchy).Select(v => v.viewType.ToString());
             Add("views", string.Join(" ", views));
             var seen = new HashSet<string>();

@@ -32,7 +32,9 @@ namespace Play
             pointer.AddComponent<CircleCollider2D>().isTrigger = true;
             pointer.AddComponent<LineRenderer>();
 
-            var pencil = new GameObject("Pencil");
+            // The pencil rides on the pointer, scaled up against the pointer's drawing scale (0.05).
+            var pencil = Assets.Child(pointer, "Pencil");
+            pencil.transform.localScale = Vector3.one * 20;
             pencil.AddComponent<SpriteRenderer>().sprite = Assets.Sprite("Pen1");
             Ui.Wire(pencil.AddComponent<Pencil>().gameObject);
             var pencilLayer = pencil.AddComponent<com.solrilia.minigame.editor.LayerSetting>();
@@ -154,9 +156,14 @@ namespace Play
                 win.words.words[i] = Ui.Label(win.words.gameObject, said[i].ToLowerInvariant(), said[i]).gameObject;
                 win.words.words[i].SetActive(false);
             }
+            // The new-record mark grows in when VictoryView restarts its tween.
+            win.newRecord = Ui.Label(view, "newRecord", "NEW RECORD").gameObject.AddComponent<DOTweenAnimation>();
+            win.newRecord.autoPlay = false;
+            win.newRecord.transform.localScale = Vector3.zero;
             win.rewardSound = Ui.Many<AudioSource>(view, "rewardSound", 3);
             win.starSpreads = Ui.Many<ParticleSystem>(view, "starSpread", 3);
             win.getCoinButton = Ui.AdsButton(view, "getCoinButton");
+            win.videoRoller_btn = Ui.AdsButton(view, "videoRoller_btn").adsBtn;
             win.freeRoller_btn = Ui.Btn(view, "freeRoller_btn");
             var spin = win.freeRoller_btn.gameObject.AddComponent<SpinFinger>();
             spin.freeSpinButton = win.freeRoller_btn;

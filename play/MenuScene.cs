@@ -1,5 +1,6 @@
 // The start program's part (the editor's): the Menu scene as Unity's scene file holds it (objects,
 // components, field references and the inspector's button wiring), and the popups both scenes hold.
+using UniRx;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -116,7 +117,10 @@ namespace Play
                 Assets.Child(slot, "pointer", typeof(Image));
                 roller.gifts[i] = slot.transform;
             }
-            roller.videoButton = Ui.Btn(rollerView, "videoButton", roller.RotateAgain);
+            // The retry is a rewarded video: the roller spins again when its reward arrives.
+            var retry = Ui.AdsButton(rollerView, "videoButton");
+            roller.videoButton = retry.adsBtn;
+            retry.RewardObservable().Subscribe(_ => roller.RotateAgain()).AddTo(roller);
             Assets.Child(rollerView, "rays", typeof(Image), typeof(RotateEffect));
             // The bulbs blink: the lit and the dim ring swap every half second.
             var lights = Assets.Child(rollerView, "lights").AddComponent<UILoopChange>();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Global effect and music mute for the pause and setting views, saved in PlayerPrefs. Music is the
-/// looping AudioSources under the object tagged "Audio", effects are the others there.
+/// looping AudioSources, effects are all the others the game has loaded or spawned.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
@@ -36,18 +36,14 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Applies the saved mute state; called at start-up, after each scene load and on each toggle.
+    /// Applies the saved mute state; called at start-up, after each scene load, after a level is
+    /// built and on each toggle.
     /// </summary>
     public static void ApplyMute()
     {
-        GameObject audio = GameObject.FindWithTag("Audio");
-        if (audio == null)
-        {
-            return;
-        }
         bool bgmMute = PlayerPrefs.GetInt(BGMMuteKey, 0) == 1;
         bool effectMute = PlayerPrefs.GetInt(EffectMuteKey, 0) == 1;
-        foreach (AudioSource source in audio.GetComponentsInChildren<AudioSource>(true))
+        foreach (AudioSource source in FindObjectsOfType<AudioSource>(true))
         {
             source.mute = source.loop ? bgmMute : effectMute;
         }

@@ -22,6 +22,10 @@ public class DataManager : ScriptableObject
     /// The gold shown; seeded from the saved gold.
     /// </summary>
     public IntValue playerGold;
+    /// <summary>
+    /// The chapter the level list shows; seeded with the chapter of the level the main page starts from.
+    /// </summary>
+    public IntValue chapterProgress;
     public RemoteAdCfg remoteAdCfg = new RemoteAdCfg();
 
     public StarStore starStore;
@@ -46,6 +50,7 @@ public class DataManager : ScriptableObject
         defaultData.levelDataValue.prop.Value = levels.GetLevelData(defaultData.dataStore.lastPlayLevel)
             ?? levels.GetLevelData(first.levelIDs[0]);
         defaultData.playerGold.prop.Value = defaultData.dataStore.gold;
+        defaultData.chapterProgress.prop.Value = defaultData.levelIDModel.GetChapterID(defaultData.levelDataValue.prop.Value.levelID);
     }
 
     /// <summary>

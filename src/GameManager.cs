@@ -36,6 +36,8 @@ public class GameManager : MonoBehaviour
             SetLayer(ball, levelData.player.layer);
         }
         AddTarget(levelData);
+        // The spawned ball and items take the saved sound mute.
+        AudioManager.ApplyMute();
         gameStatus.gameState.Value = GameState.InLevel;
     }
 

@@ -92,6 +92,8 @@ public class RewardPopupView : MonoBehaviour
         if (currentShopItem != null)
         {
             shopImg.sprite = currentShopItem.icon;
+            // The won item becomes its shop's selection.
+            DataManager.Instance.GetStore(prizeCfg.shopType).currentItemId.Value = prizeCfg.id;
         }
     }
 

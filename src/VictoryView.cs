@@ -111,6 +111,10 @@ public class VictoryView : MonoBehaviour
         getCoinButton.RewardObservable().TakeUntilDisable(this)
         .Subscribe(_=>{ }, ()=>getCoinButton.gameObject.SetActive(false))
         .AddTo(this);
+        // The video spin opens the roller once its rewarded ad pays.
+        videoRoller_btn.GetComponent<AdsButtonObservable>().RewardObservable().TakeUntilDisable(this)
+        .Subscribe(_ => sceneControl.viewValue.SetView(ViewType.LuckyRollerView))
+        .AddTo(this);
      }
 
     void GetCoinButtonOnClick()
@@ -155,15 +159,15 @@ public class VictoryView : MonoBehaviour
 
     void InitScoreRecord(Saga.LevelData levelData, int inkUsed)
     {
-        // The score is saved before the old score is read back, so the record shown is whatever
-        // the store keeps after this save, not the value before it.
+        // The old score is read before this one is saved, so the record shown is the one this win
+        // may beat.
+        int oldScore = DataManager.Instance.starStore.GetInkUsed(levelData.levelID);
         DataManager.Instance.starStore.SaveScore(levelData.levelID, inkUsed);
         var percent = levelData.InkPercent(inkUsed);
         // Tweens the shown percent from 0 to the final value over one second; the record tween is
         // shorter so its completion check runs first.
         DOTween.To((v) => SetPercentText(inkLeftPercentText, v), 0, percent, 1.0f);
 
-        int oldScore = DataManager.Instance.starStore.GetInkUsed(levelData.levelID);
         var recordpercent = levelData.InkPercent(oldScore);
         DOTween.To(v => SetPercentText(recordPercentText, v), 0, recordpercent, 0.8f)
         .OnComplete(() =>

@@ -119,6 +119,10 @@ namespace Game.Tests
             Input.SetMouseButton(0, false);
             Commands.Play(0.2f);
             Assert.False(pen.enabled);
+            // It rides on the pointer, where the stroke stopped, at its own size.
+            Assert.Equal(T("MousePointer").position, pen.transform.position);
+            Assert.NotEqual(Vector3.zero, pen.transform.position);
+            Assert.Equal(1f, pen.transform.lossyScale.x, 3);
         }
 
         [Fact]

@@ -129,21 +129,43 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SkinPrizeShowsItsIconAndTheRetryEndsWithOk()
+        public void VictoryVideoSpinOpensTheRollerOnlyAfterTheReward()
+        {
+            SavedPlayer(("Level", 102), ("LastPlayLevel", 102), ("Chapter", 1), ("FreeSpin", 1));
+            var weights = DataManager.Instance.remoteAdCfg;
+            (weights.ad_rv_winlose_win_spin, weights.ad_rv_winlose_win_coin, weights.ad_rv_winlose_win_nothing) = (1, 0, 0);
+            Win();
+            WithAdsReady(false, () => Run("click videoRoller_btn", "wait 2"));
+            Assert.DoesNotContain("LuckyRollerView", Run("show"));
+            Assert.Contains("+ LuckyRollerView", Run("click videoRoller_btn", "wait 1"));
+            Assert.Contains("AdsManager.showRewardedVideo Reward", Run("events"));
+        }
+
+        [Fact]
+        public void SkinPrizeIsGivenAndTheVideoRetryEndsWithOk()
         {
             Player(102);
             var prize = Play.Assets.Get<LuckyRollerCfg>().cfgs[5];
             prize.id = 2;
-            prize.shopType = ShopType.Ball;
+            prize.shopType = ShopType.BackGround;
             Win();
             Run("click freeRoller_btn");
             string shown = Run("wait 8");
-            Assert.Contains("+ RewardPopupView/shopObj/shopImg: image Ball2Icon", shown);
+            Assert.Contains("+ RewardPopupView/shopObj/shopImg: image BackGround2Icon", shown);
             Assert.DoesNotContain("goldObj", shown);
             Assert.Equal("0 (saved 0)", Line(Run("show"), "gold"));
-            Run("click okBtn", "click videoButton", "wait 14");
+            // With no ad to watch the retry does not spin; with one it spins once the reward comes.
+            Run("click okBtn");
+            WithAdsReady(false, () => Run("click videoButton", "wait 2"));
+            Assert.Contains("LuckyRollerView/videoButton: button", Run("show"));
+            Assert.DoesNotContain("RollSpin", Run("events"));
+            Run("click videoButton", "wait 14");
+            Assert.Contains("AdsManager.showRewardedVideo Reward", Run("events"));
             Assert.Contains("+ LuckyRollerView/OKButton", Run("click okBtn"));
             Assert.Contains("- LuckyRollerView/OKButton", Run("click OKButton"));
+            // The won background is the next level's.
+            Run("click next_btn", "wait 2");
+            Assert.Contains("BackgroundCanvas/background: image BackGround2", Run("show"));
         }
 
         [Fact]

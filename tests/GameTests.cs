@@ -77,6 +77,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Draw_StopsWhereTheInkEnds()
+        {
+            NewPlayer();
+            OpenLevel(1, 1);
+            // 2700 pixels would be about 135 ink of the level's 100.
+            Run("drag 100,1500 1000,1500 1000,600 100,600");
+            Assert.Equal("0%", Text("DrawingGame/inkCurrent"));
+            Assert.InRange(Assets.Get<FloatValue>("lineInkCountValue").prop.Value * GameConst.inkScoreRatio, 100, 102);
+            // With no ink left a drag leaves no line.
+            Run("drag 500,300 900,300");
+            Assert.Null(Commands.Find("LineRoot/Drawing1"));
+        }
+
+        [Fact]
         public void Win_WorkerShowsVictoryKeepsScoreUnlocksAndNextLoadsIt()
         {
             NewPlayer();
@@ -96,6 +110,7 @@ namespace Game.Tests
             Assert.InRange(ink, 15, 30);
             Assert.Equal((100 - ink) + "%", Text("VictoryView/inkLeftPercentText"));
             Assert.Equal((100 - ink) + "%", Text("VictoryView/recordPercentText"));
+            Assert.Contains("VictoryView/newRecord: \"NEW RECORD\"", Run("show"));
             Assert.Equal(102, Store.level);
 
             Run("click next_btn", "wait 1.5");
@@ -124,17 +139,20 @@ namespace Game.Tests
             Assert.Contains("ChooseChapterView/content/Chapter2/chapter_Button: button\n", Run("show"));
         }
 
-        [Fact]
-        public void Win_ReplayWithMoreInkKeepsRecordAndUnlock()
+        [Theory]
+        [InlineData(10, "90%", false)]
+        [InlineData(90, "42%", true)]
+        public void Win_ReplayKeepsTheBetterRecordAndUnlock(int savedInk, string record, bool newRecord)
         {
-            SavedPlayer(("Level", 103), ("Chapter", 1), ("InkUsed101", 10));
+            SavedPlayer(("Level", 103), ("Chapter", 1), ("InkUsed101", savedInk));
             OpenLevel(1, 1);
             // 1152 pixels: 60 ink, two stars.
             Run("drag 100,1000 1000,1000 1000,748");
             Win("WorkerBoy");
             Assert.Equal("42%", Text("VictoryView/inkLeftPercentText"));
-            Assert.Equal("90%", Text("VictoryView/recordPercentText"));
-            Assert.Equal(10, DataManager.Instance.starStore.GetInkUsed(101));
+            Assert.Equal(record, Text("VictoryView/recordPercentText"));
+            Assert.Equal(newRecord, Run("show").Contains("VictoryView/newRecord"));
+            Assert.Equal(System.Math.Min(savedInk, 58), DataManager.Instance.starStore.GetInkUsed(101));
             Assert.Equal(103, Store.level);
             Assert.NotNull(Commands.Find("VictoryView/star2"));
             Assert.Null(Commands.Find("VictoryView/star3"));
@@ -147,8 +165,7 @@ namespace Game.Tests
             OpenLevel(1, 3);
             var ball = Commands.Find("GameManager/hedgehog");
             // The physics host's part: the ball has fallen below the screen.
-            ball.transform.position = new Vector3(0, -6, 0);
-            Run("wait 0.1");
+            Run("move hedgehog 0,-6");
             AssertLostThenRestarted(ball);
 
             ball = Commands.Find("GameManager/hedgehog");
@@ -203,6 +220,16 @@ namespace Game.Tests
             string home = Run("show");
             Assert.Contains("scene: Menu", home);
             Assert.Contains("views: LoadingView MainPageView FlyCoinView", home);
+        }
+
+        [Fact]
+        public void Pause_MenuAfterEnteringFromTheMainPageListsTheLevelsChapter()
+        {
+            SavedPlayer(("Level", 202), ("LastPlayLevel", 202), ("Chapter", 2));
+            Run("click enterButton", "wait 1", "click pause_btn", "click menu_btn", "wait 1");
+            string shown = Run("show");
+            Assert.Contains("ChooseLevelView/choose_title_text: \"CHAPTER 2\"", shown);
+            Assert.Contains("ChooseLevelView/content/LevelItem2/page_btn: button\n", shown);
         }
 
         [Fact]

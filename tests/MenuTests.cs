@@ -51,6 +51,12 @@ namespace Game.Tests
 
             Restart();
             Assert.Contains("audio: music muted, click muted, enter muted", Show());
+            // The effect mute reaches the level's ball and the victory's chimes too.
+            Run("click enterButton", "wait 2", "collide hedgehog WorkerBoy");
+            var hit = Commands.Find("GameManager/hedgehog").GetComponent<AudioSource>();
+            Assert.True(hit.isPlaying && hit.mute);
+            Assert.Contains("rewardSound1 muted", Show());
+            Restart();
             opened = Run("click settingButton");
             Assert.Contains("+ SettingView/BGMButton/muted: image", opened);
             Assert.Contains("+ SettingView/_volumeButton/muted: image", opened);

@@ -451,7 +451,7 @@ namespace Saga.draw
             // A point is added only after the pointer moves more than verticesDistance, and the
             // whole distance goes to the ink count. For example, 0.25 from the last point adds
             // 0.25 ink and one vertex.
-            if (posCount < newVerticies_.Count && curDis > verticesDistance) {
+            if (posCount < newVerticies_.Count && curDis > verticesDistance && inkPercentValue.prop.Value > 0) {
                 lineInkCountValue.prop.Value += curDis;
                 DrawVisiblePoint(mousePointer.transform.position);
             }
