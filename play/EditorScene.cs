@@ -18,7 +18,8 @@ namespace Play
             var view = new GameObject("LevelEditorView", typeof(RectTransform));
             view.AddComponent<Canvas>();
             view.AddComponent<LevelEditorView>();
-            Ui.Wire(view.AddComponent<LevelEditorManager>().gameObject);
+            var manager = view.AddComponent<LevelEditorManager>();
+            Ui.Wire(view);
 
             var db = Manager<ItemDragonBonesManager>(view);
             var items = Manager<ItemManger>(view);
@@ -30,8 +31,7 @@ namespace Play
             var mass = Assets.Child(view, "MassConfig", typeof(InputField), typeof(Button), typeof(MassConfig));
             Ui.Btn(mass, "SaveBtn");
 
-            var sceneControl = Assets.Get<SceneControl>();
-            Ui.Btn(view, "playButton", () => sceneControl.SwitchScene("Game", ViewType.DrawingGameEditor));
+            Ui.Btn(view, "playButton", manager.TestPlay);
         }
 
         /// <summary>A spawn manager in the world (clones go under it) with its button row on the canvas.</summary>

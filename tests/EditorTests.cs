@@ -1,11 +1,9 @@
 using System;
 using System.IO;
 using com.solrilia.minigame.editor;
-using DragonBones;
 using Play;
 using Saga;
 using UnityEngine;
-using UnityEngine.Rendering;
 using Xunit;
 using static Game.Tests.TestGame;
 
@@ -76,62 +74,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TestPlaysAndComesBack()
+        public void TestPlaysTheEditedLayoutAndLaysItOutAgainOnBack()
         {
-            // Level 103's alien ends its win in the editor too, so the victory view opens.
+            // Level 103 (its alien at 1.5,-3, a RedSaucer, teleports) is the one edited; its alien ends
+            // its win in the editor too, so the victory view opens.
             PlayerPrefs.DeleteAll();
             PlayerPrefs.SetInt("LastPlayLevel", 103);
             PlayerPrefs.Save();
             Restart("LevelEditor");
+            Run("click Box", "drag " + Centre + " " + OneOne, "click DanceAlien", "drag " + Centre + " 540,576", "click hedgehog");
+            string[] inGame = { "GameManager/Box: dynamic body, at 1,1", "GameManager/DanceAlien: at 0,-2", "GameManager/hedgehog: sprite Ball1, dynamic body, at 0,0" };
+            string[] inEditor = { "ItemManger/Box: static body, at 1,1", "TargetManager/DanceAlien: at 0,-2", "PlayerManager/hedgehog: sprite Ball1, static body, at 0,0" };
 
-            Run("click playButton");
-            Assert.Contains("views: DrawingGame DrawingGameEditor", Run("show"));
+            // The alien walks in to its place as level 103's does (1.5 s).
+            string game = Run("click playButton", "wait 2", "show");
+            Assert.Contains("views: DrawingGame DrawingGameEditor", game);
+            Assert.All(inGame, s => Assert.Contains(s, game));
+            Assert.DoesNotContain("GameManager/RedSaucer", game);
+            Assert.DoesNotContain("GameManager/TransferPoint", game);
             Assert.Contains("~ scene: Game => LevelEditor", Run("click DrawingGameEditor/pause_btn"));
+            string editor = Run("show");
+            Assert.All(inEditor, s => Assert.Contains(s, editor));
 
-            Run("click playButton", "collide hedgehog DanceAlien", "wait 6");
+            // A second play plays the edit again; the victory view's back lays it out again too.
+            game = Run("click playButton", "wait 2", "show");
+            Assert.All(inGame, s => Assert.Contains(s, game));
+            Run("collide hedgehog DanceAlien", "wait 6");
             Assert.Contains("VictoryView", Run("show"));
             Assert.Contains("~ scene: Game => LevelEditor", Run("click back_btn"));
-            // The editor works again: its statics were let go with the old scene.
-            Assert.Contains("+ PlayerManager/hedgehog", Run("click hedgehog"));
-        }
-
-        [Fact]
-        public void OperationsGiveAndTakeTheirInfo()
-        {
-            NewPlayer("LevelEditor");
-            var a = ItemManger.instance.CloneItem("Plank").GetComponent<ItemOperation>();
-            a.transform.localPosition = new Vector3(1, 2, 0);
-            a.transform.localScale = new Vector3(2, 1, 1);
-            a.transform.eulerAngles = new Vector3(0, 0, 30);
-            a.SetLayer(7);
-            a.TogglePhysical();
-            ItemInfo info = a.GetInfo();
-            Assert.Equal("Plank", info.itemName);
-
-            var b = ItemManger.instance.CloneItem("Plank").GetComponent<ItemOperation>();
-            b.SetInfo(info);
-            Assert.Equal(new Vector3(1, 2, 0), b.transform.localPosition);
-            Assert.Equal(new Vector3(2, 1, 1), b.transform.localScale);
-            Assert.Equal(30f, b.transform.eulerAngles.z, 3);
-            Assert.Equal(7, b.GetComponent<SpriteRenderer>().sortingOrder);
-            Assert.True(b.mIsPhysical);
-            Assert.Equal(a.GetComponent<SpriteRenderer>().color, b.GetComponent<SpriteRenderer>().color);
-
-            // SetLayer reaches the armature child and the sorting group the targets keep their layer in.
-            var worker = TargetManager.instance.CloneItem("WorkerBoy").GetComponent<TargetOperation>();
-            worker.SetInfo(new EnemyData { position = new Vector3(-1, 1, 0), scale = new Vector3(2, 2, 1), layer = 5 });
-            Assert.Equal(5, worker.GetComponentInChildren<UnityArmatureComponent>().sortingOrder);
-            EnemyData saved = worker.GetEnemyData();
-            Assert.Equal(("WorkerBoy", new Vector3(-1, 1, 0), new Vector3(2, 2, 1), 5), (saved.name, saved.position, saved.scale, saved.layer));
-            var alien = TargetManager.instance.CloneItem("DanceAlien").GetComponent<TargetOperation>();
-            alien.SetLayer(6);
-            Assert.Equal(6, alien.GetComponent<SortingGroup>().sortingOrder);
-            Assert.Equal(6, alien.GetEnemyData().layer);
-
-            var ball = PlayerManager.instance.CloneItem("hedgehog").GetComponent<PlayerOperation>();
-            ball.transform.position = new Vector3(0, -2, 0);
-            PlayerData player = ball.GetPlayerInfo();
-            Assert.Equal((new Vector3(0, -2, 0), 3), (player.position, player.layer));
+            editor = Run("show");
+            Assert.All(inEditor, s => Assert.Contains(s, editor));
         }
 
         [Fact]

@@ -13,9 +13,18 @@ namespace com.solrilia.minigame.editor
             instance = this;
         }
 
+        /// <summary>
+        /// Places the ball of the level in levelDataValue, when it has one.
+        /// </summary>
         public void PlayerInit()
         {
-            
+            Saga.PlayerData info = DataManager.Instance.levelDataValue.prop.Value.player;
+            if (null != info)
+            {
+                GameObject go = CloneItem(items[0].name);
+                go.transform.position = info.position;
+                go.GetComponent<PlayerOperation>().SetLayer(info.layer);
+            }
         }
         
         /// <summary>
