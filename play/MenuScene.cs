@@ -97,7 +97,13 @@ namespace Play
         public static void Popups()
         {
             var vv = Assets.Get<UIViewValue>();
-            Ui.Wire(Ui.View("ShopView", ViewType.ShopView, false).AddComponent<ShopView>().gameObject);
+            var shop = Ui.View("ShopView", ViewType.ShopView, false);
+            Ui.Wire(shop.AddComponent<ShopView>().gameObject);
+            // Unity IAP's codeless buttons, one per VIP product of the catalog.
+            foreach (var id in Start.vipProducts)
+            {
+                Ui.Btn(shop, id, () => CodelessIAPStoreListener.Instance.InitiatePurchase(id));
+            }
             foreach (var (name, type) in new[] { ("SkinShopView", ViewType.SkinShopView), ("SuperPackPopUpView", ViewType.SuperPackPopUpView) })
             {
                 // They carry the shop's script: its close is the game's only code that ends InLevelShop,

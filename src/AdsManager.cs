@@ -15,6 +15,10 @@ public class AdsManager : MonoBehaviour
     public static AdsManager Instance;
     public BoolValue rewardAdsReadyValue;
     /// <summary>
+    /// Set by VIPManager for a subscriber: no interstitials, as if none were ready.
+    /// </summary>
+    public BoolValue noAdsValue;
+    /// <summary>
     /// Seconds that must pass after an interstitial before the next one.
     /// </summary>
     public float interstitialInterval = 30f;
@@ -95,7 +99,7 @@ public class AdsManager : MonoBehaviour
     public bool IsReady(AdsType type)
     {
         AdUnit unit = GetUnit(type);
-        if (unit == null)
+        if (unit == null || (unit.AdType == AdType.INTERSTITIAL && noAdsValue.prop.Value))
         {
             return false;
         }

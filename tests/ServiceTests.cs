@@ -175,15 +175,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OnlyAUserCancelledPurchaseIsReported()
+        public void ASubscribersLossRestartsWithNoInterstitial()
         {
-            NewPlayer();
-            Run("wait 1.5", "events");
-            var store = CodelessIAPStoreListener.Instance;
-            store.InitiatePurchase("vip_week");
-            Assert.Equal("(no new events)\n", Run("events"));
-            store.OnPurchaseFailed(store.GetProduct("vip_week"), PurchaseFailureReason.UserCancelled);
+            SavedPlayer(("Level", 103), ("LastPlayLevel", 103), ("Chapter", 1));
+            StandInStore.GiveReceipt("vip_month", GooglePlayReceipt("vip_month", new { is_free_trial = false, has_introductory_price_trial = false }));
+            VIPManager.Instance.SyncVip("vip_month");
+            Run("click enterButton", "wait 2", "events");
+            Assert.Contains("> scene Game", Run("collide hedgehog RedSaucer", "wait 3.5"));
+            Assert.DoesNotContain("showInterstitial", Run("events"));
+        }
+
+        [Fact]
+        public void AShopPurchaseTheUserBacksOutOfIsReported()
+        {
+            SavedPlayer(("Level", 103), ("LastPlayLevel", 103), ("Chapter", 1));
+            Run("click subscribeBtn", "wait 1", "events");
+            Run("click ShopView/vip_week");
             Assert.Contains("EventManager.logEvent purchase_canncelled {\"af_revenue\":\"4.99\"}", Run("events"));
+            Assert.False(Assets.Get<BoolValue>("vipValue").prop.Value);
         }
     }
 }

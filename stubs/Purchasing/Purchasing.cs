@@ -1,6 +1,7 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing), a billing service that is not rebuilt. It answers
 // unpaid: the products are those of the catalog the host set up (StandInStore.AddProduct), none has a
-// receipt unless the host gives one (StandInStore.GiveReceipt), and every purchase is refused.
+// receipt unless the host gives one (StandInStore.GiveReceipt), and every purchase ends as one the user
+// cancelled.
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +16,6 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
         UserCancelled
     }
 
@@ -210,8 +210,8 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(string productId)
             {
-                // No billing here: the purchase never goes through.
-                listener.OnPurchaseFailed(products.WithID(productId), PurchaseFailureReason.PurchasingUnavailable);
+                // No billing here: the purchase never goes through, as when the user backs out.
+                listener.OnPurchaseFailed(products.WithID(productId), PurchaseFailureReason.UserCancelled);
             }
 
             public T GetExtension<T>() where T : IStoreExtension
