@@ -55,7 +55,7 @@ namespace Play
             Scenery(back);
 
             Hud();
-            Pause();
+            Ui.SoundView<PauseView>(ViewType.PauseView, "music_btn", "sound_btn", (p, music, sound) => (p.music_btn, p.sound_btn) = (music, sound));
             Victory();
             var editorHud = Ui.View("DrawingGameEditor", ViewType.DrawingGameEditor, false);
             Ui.Wire(editorHud.AddComponent<DrawingGameEditor>().gameObject);
@@ -125,16 +125,6 @@ namespace Play
             finger.easeMode = Ease.InOutSine;
             Ui.Wire(hud);
             finger.finger.SetActive(false);
-        }
-
-        static void Pause()
-        {
-            var view = Ui.View("PauseView", ViewType.PauseView, false);
-            var pause = view.AddComponent<PauseView>();
-            view.AddComponent<AudioManager>();
-            pause.music_btn = Ui.Toggle(view, "music_btn");
-            pause.sound_btn = Ui.Toggle(view, "sound_btn");
-            Ui.Wire(view);
         }
 
         static void Victory()

@@ -54,12 +54,7 @@ namespace Play
             cl.levelItem = Prefabs.levelItem;
             Ui.Wire(levels);
 
-            var setting = Ui.View("SettingView", ViewType.SettingView, false);
-            var sv = setting.AddComponent<SettingView>();
-            setting.AddComponent<AudioManager>();
-            sv._volumeButton = Ui.Toggle(setting, "_volumeButton");
-            sv.BGMButton = Ui.Toggle(setting, "BGMButton");
-            Ui.Wire(setting);
+            Ui.SoundView<SettingView>(ViewType.SettingView, "BGMButton", "_volumeButton", (s, music, sound) => (s.BGMButton, s._volumeButton) = (music, sound));
 
             var gift = Ui.View("DailyGiftView", ViewType.DailyGiftView, false);
             var dg = gift.AddComponent<DailyGiftView>();

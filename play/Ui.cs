@@ -48,6 +48,16 @@ namespace Play
             return b;
         }
 
+        /// <summary>A view with the sound settings: its script, AudioManager, and the music and sound toggles.</summary>
+        public static void SoundView<T>(ViewType type, string music, string sound, Action<T, Button, Button> setToggles) where T : Component
+        {
+            var view = View(type.ToString(), type, false);
+            var script = view.AddComponent<T>();
+            view.AddComponent<AudioManager>();
+            setToggles(script, Toggle(view, music), Toggle(view, sound));
+            Wire(view);
+        }
+
         public static T[] Many<T>(GameObject parent, string prefix, int count) where T : Component
         {
             var list = new T[count];

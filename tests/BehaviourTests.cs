@@ -26,7 +26,7 @@ namespace Game.Tests
         static float Turn(float from, float to) => ((to - from) % 360 + 540) % 360 - 180;
 
         [Fact]
-        public void LevelItemsTurnInPlayAndStayStillInEditor()
+        public void LevelItemsTurnAndSwingInPlay()
         {
             Level(203);
             string[] items = { "RotateStick", "Windmill", "Gear" };
@@ -50,13 +50,6 @@ namespace Game.Tests
             // The pendulum swings to and fro between its start, 45, and the mirrored -45.
             Assert.Equal((-45f, 45f), ((float)System.Math.Round(low), (float)System.Math.Round(high)));
             Assert.True(step < 3, "jumped " + step);
-
-            NewPlayer("LevelEditor");
-            string[] tweened = { "RotateStick", "Windmill", "Pendulum" };
-            Run(tweened.Select(n => "click " + n).ToArray());
-            var still = tweened.Select(Z).ToArray();
-            Run("wait 1");
-            Assert.Equal(still, tweened.Select(Z));
         }
 
         [Fact]

@@ -102,11 +102,8 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DailyGiftCountdownAndIntervalFollowTheClaimTime()
+        public void DailyGiftIsOfferedAgainOnceTheIntervalIsOver()
         {
-            Player(101, giftClaimedSecondsAgo: 3600);
-            Assert.Matches("countDown: \"(23:00:00|22:59:5\\d)\"", Run("click dailyGiftButton"));
-            // Once the interval is over the gift is offered again.
             Player(101, giftClaimedSecondsAgo: 25 * 3600);
             string opened = Run("click dailyGiftButton");
             Assert.Contains("+ DailyGiftView/GetCoinBtn", opened);

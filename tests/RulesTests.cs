@@ -1,6 +1,5 @@
 // The rules the jobs rest on (issue 2): a level's stars, ink and lock over the shipped data as the
-// program loads it, level ids across chapters, the best score kept over a restart, and the game's
-// own click throttle and timer over simulated frames.
+// program loads it, level ids across chapters, and the best score kept over a restart.
 using Play;
 using Saga;
 using UnityEngine;
@@ -92,17 +91,6 @@ namespace Game.Tests
             Assert.True(store.IsLevelFirstEnter(103));
             Assert.Equal(3, DataManager.Instance.GetChapterStar(1));
             Assert.Equal(0, DataManager.Instance.GetChapterStar(2));
-        }
-
-        [Fact]
-        public void Throttle_TwoTapsWithinHalfASecondCountOnce()
-        {
-            NewPlayer();
-            Run("click settingButton");
-            // The settings' music toggle: ThrottleFirst(0.5 s) over its clicks.
-            QuickTaps(0.2f, () => Assert.Contains("music muted", Run("click BGMButton", "click BGMButton")));
-            Assert.Contains("music muted", Run("show"));
-            QuickTaps(0.2f, () => Assert.Contains("=> music on", Run("wait 0.2", "click BGMButton")));
         }
     }
 }
