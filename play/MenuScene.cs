@@ -31,6 +31,11 @@ namespace Play
             var main = Ui.View("MainPageView", ViewType.MainPageView, true);
             var page = main.AddComponent<MainPageView>();
             page.stars = Ui.Many<Image>(main, "star", 3);
+            // The daily spin: its label is the third child.
+            page.spinButton = Ui.Btn(main, "spinButton");
+            Assets.Child(page.spinButton.gameObject, "bg", typeof(Image));
+            Assets.Child(page.spinButton.gameObject, "icon", typeof(Image));
+            Ui.Label(page.spinButton.gameObject, "label");
             Ui.Btn(main, "dailyGiftButton", () => vv.SetView(ViewType.DailyGiftView));
             Ui.Wire(main);
             Ui.Hide(page.subscribeBtn);

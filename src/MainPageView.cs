@@ -72,6 +72,7 @@ public class MainPageView : MonoBehaviour
                 OnSkinShopClick();
             })
             .AddTo(this);
+        FreeSpinButtonShow();
     }
 
     /// <summary>
@@ -151,6 +152,7 @@ public class MainPageView : MonoBehaviour
     /// </summary>
     void GoToLuckyRollerView()
     {
+        sceneControl.viewValue.SetView(ViewType.LuckyRollerView);
         DataManager.Instance.loginStore.SubFreeSpinTimes();
         if (DataManager.Instance.loginStore.freeSpinTimes > 0)
         {

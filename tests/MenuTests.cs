@@ -144,5 +144,20 @@ namespace Game.Tests
             Run("click settingButton");
             Assert.Contains("=> LoadingView MainPageView FlyCoinView", Run("click close_btn"));
         }
+
+        [Fact]
+        public void DailySpin_EachTapOpensTheRollerAndCountsDownUntilTheButtonHides()
+        {
+            NewPlayer();
+            Assert.Contains("MainPageView/spinButton/label: \"Daily Video Left:3\"", Show());
+            string opened = Run("click spinButton");
+            Assert.Contains("=> LoadingView MainPageView LuckyRollerView FlyCoinView", opened);
+            Assert.Contains("=> \"Daily Video Left:2\"", opened);
+
+            // The count is kept over a restart on the same day; the day's last spin hides the button.
+            Restart();
+            Assert.Contains("=> \"Daily Video Left:1\"", Run("click spinButton", "wait 1"));
+            Assert.Contains("- MainPageView/spinButton", Run("click spinButton"));
+        }
     }
 }
