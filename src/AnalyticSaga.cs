@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using SimpleJSON;
 using UniRx;
@@ -517,7 +518,7 @@ public class AnalyticSaga : MonoBehaviour
         {
             return;
         }
-        eventController.AddResourceSourceEventWithFlowType("Coin", 5000, EventConfigJsonItemType.IAP.ToString(), "4399For5000");
+        eventController.AddResourceSourceEventWithFlowType("Coin", 5000, EventConfigJsonItemType.IAP.ToString(), "4.99For5000");
     }
     
     public void GetCoinByCoinShopButton3()
@@ -608,19 +609,19 @@ public class AnalyticSaga : MonoBehaviour
         {
             SetFreeUserDimension();
         }
-        else if (0 < amount && amount <= 0.99)
+        else if (0 < amount && amount <= 0.99f)
         {
             Set099UserDimension();
         }
-        else if (0.99 < amount && amount <= 4.99)
+        else if (0.99f < amount && amount <= 4.99f)
         {
             Set499UserDimension();
         }
-        else if (4.99 < amount && amount <= 9.99)
+        else if (4.99f < amount && amount <= 9.99f)
         {
             Set999UserDimension();
         }
-        else if (9.99 < amount && amount <= 19.99)
+        else if (9.99f < amount && amount <= 19.99f)
         {
             Set1999UserDimension();
         }
@@ -696,9 +697,9 @@ public class AnalyticSaga : MonoBehaviour
         {
             return;
         }
-        // The amount is sent as a string built with the device culture, e.g.
-        // {"af_revenue":"0.99"}. Some locales use a comma as the decimal mark.
-        var dict = new Dictionary<string, string>() {{"af_revenue" ,amount.ToString()}};
+        // The amount is sent with a dot as the decimal mark whatever the device's locale, e.g.
+        // {"af_revenue":"0.99"}.
+        var dict = new Dictionary<string, string>() {{"af_revenue" ,amount.ToString(CultureInfo.InvariantCulture)}};
         eventController.LogEvent("af_initiated_checkout", DictionaryToJsonString(dict));
     }
     //支付成功
@@ -708,7 +709,7 @@ public class AnalyticSaga : MonoBehaviour
         {
             return;
         }
-        var dict = new Dictionary<string, string>() {{"af_revenue" ,amount.ToString()}};
+        var dict = new Dictionary<string, string>() {{"af_revenue" ,amount.ToString(CultureInfo.InvariantCulture)}};
         eventController.LogEvent("af_purchase", DictionaryToJsonString(dict));
     }
     //支付取消
@@ -718,7 +719,7 @@ public class AnalyticSaga : MonoBehaviour
         {
             return;
         }
-        var dict = new Dictionary<string, string>() {{"af_revenue" ,amount.ToString()}};
+        var dict = new Dictionary<string, string>() {{"af_revenue" ,amount.ToString(CultureInfo.InvariantCulture)}};
         eventController.LogEvent("purchase_canncelled", DictionaryToJsonString(dict));
     }
     //订阅成功
@@ -728,7 +729,7 @@ public class AnalyticSaga : MonoBehaviour
         {
             return;
         }
-        var dict = new Dictionary<string, string>() {{"af_revenue" ,amount.ToString()}};
+        var dict = new Dictionary<string, string>() {{"af_revenue" ,amount.ToString(CultureInfo.InvariantCulture)}};
         eventController.LogEvent("af_purchase", DictionaryToJsonString(dict));
     }
     //订阅取消
@@ -739,7 +740,7 @@ public class AnalyticSaga : MonoBehaviour
             return;
         }
         var dict = new Dictionary<string, string>() {{"af_revenue" ,amount}};
-        eventController.LogEvent("af_purchase", DictionaryToJsonString(dict));
+        eventController.LogEvent("purchase_canncelled", DictionaryToJsonString(dict));
     }
     
     #endregion
@@ -855,7 +856,7 @@ public class AnalyticSaga : MonoBehaviour
         
         var dict = new Dictionary<string, string>()
         {
-            {"type", "rewarded"},
+            {"type", "paid"},
             {"coins", amount.ToString()}
         };
         eventController.LogEvent("Coins_achived_paid", DictionaryToJsonString(dict));
@@ -924,11 +925,10 @@ public class AnalyticSaga : MonoBehaviour
         var json = (string)temp["json"];
         var signature = (string)temp["signature"];
 
-        // The store name is always "google_play". The cast drops the fraction of the price, so
-        // 9.99 is sent as 9.
+        // The store name is always "google_play". The price is sent in cents, so 9.99 is sent as 999.
         eventController.LogPurchaseEvent(
             product.metadata.isoCurrencyCode,
-            (int)product.metadata.localizedPrice,
+            (int)decimal.Round(product.metadata.localizedPrice * 100),
             itemTypeForStatisEvent.ToString(),
             buttonName,
             "shopview",

@@ -39,9 +39,8 @@ public class FireBaseController
     public bool IsRemoteConfigInitSuccessful()
     {
         bool hasManager = null != firebaseManager;
-        // Called before hasManager is checked, so a null manager throws here rather than returning
-        // false.
-        bool reslut = firebaseManager.Call<bool>("isRemoteConfigActivateFetched");
+        // A null manager is not called, so it answers false.
+        bool reslut = hasManager && firebaseManager.Call<bool>("isRemoteConfigActivateFetched");
         Debug.Log(string.Format("FireBase Init hasManager={0},reslut={1}", hasManager, reslut));
         return hasManager && reslut;
     }

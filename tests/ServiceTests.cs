@@ -1,6 +1,7 @@
 // Ads, analytics, remote config, VIP and purchase cancel, driven through the start's scenes and commands.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Newtonsoft.Json;
 using Play;
@@ -137,14 +138,14 @@ namespace Game.Tests
             });
         }
 
-        static string GooglePlayReceipt(string productId, object developerPayload)
+        static string GooglePlayReceipt(string productId, object developerPayload, bool autoRenewing = true)
         {
             string json = JsonConvert.SerializeObject(new
             {
                 productId,
                 purchaseTime = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeMilliseconds(),
                 purchaseState = 0,
-                autoRenewing = true,
+                autoRenewing,
                 developerPayload = JsonConvert.SerializeObject(developerPayload)
             });
             string payload = JsonConvert.SerializeObject(new { json, signature = "", skuDetails = "{\"subscriptionPeriod\":\"P1M\"}" });
@@ -193,6 +194,32 @@ namespace Game.Tests
             Run("click ShopView/vip_week");
             Assert.Contains("EventManager.logEvent purchase_canncelled {\"af_revenue\":\"4.99\"}", Run("events"));
             Assert.False(Assets.Get<BoolValue>("vipValue").prop.Value);
+
+            // A locale that writes a decimal comma still reports the revenue with a dot.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Run("click ShopView/vip_week");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Contains("EventManager.logEvent purchase_canncelled {\"af_revenue\":\"4.99\"}", Run("events"));
+
+            // A subscription that no longer renews is reported as cancelled, not as a purchase.
+            var trial = new { is_free_trial = false, has_introductory_price_trial = false };
+            StandInStore.GiveReceipt("vip_week", GooglePlayReceipt("vip_week", trial, autoRenewing: false));
+            VIPManager.Instance.SyncVip("vip_week");
+            string cancelled = Run("events");
+            Assert.Contains("EventManager.logEvent purchase_canncelled", cancelled);
+            Assert.DoesNotContain("af_purchase", cancelled);
+
+            // A paid purchase is recorded in cents.
+            StandInStore.GiveReceipt("vip_week", GooglePlayReceipt("vip_week", trial));
+            AnalyticSaga.Instance.RecordPurchaseSuccess(CodelessIAPStoreListener.Instance.GetProduct("vip_week"), AnalyticSaga.EventConfigJsonItemType.IAP, "vip_week");
+            Assert.Contains("EventManager.logPurchaseEvent USD 499 IAP vip_week shopview", Run("events"));
         }
     }
 }
