@@ -93,11 +93,11 @@ public class ChapterItem : MonoBehaviour
         string path = Application.persistentDataPath + "/onMobileSavedScreen" + GetShowPicLevelID() + ".png";
         if (File.Exists(path))
         {
-            FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
+            using FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
             fileStream.Seek(0, SeekOrigin.Begin);
             byte[] bytes = new byte[fileStream.Length];
             fileStream.Read(bytes, 0, (int)fileStream.Length);
-            Vector2 screenPixelNum = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+            Vector2 screenPixelNum = new Vector2(Screen.width, Screen.height);
             // LoadImage resizes the texture to the PNG's own size, so these constructor dimensions
             // do not decide the final size.
             Texture2D tex = new Texture2D((int)(screenPixelNum.x), (int)(screenPixelNum.y));

@@ -59,11 +59,11 @@ public class ChooseLevelView : MonoBehaviour
 
 		if (null != chapter)
 		{
-			// Items are built only on the first opening, sized to that chapter; a later chapter
-			// with more levels would go out of range.
-			if (levelItemsList.Count == 0)
+			// Items are added when a chapter has more levels than were built so far; the ones
+			// beyond this chapter's levels are hidden.
+			if (levelItemsList.Count < chapter.levelIDs.Length)
 			{
-				for (int i = 0; i < chapter.levelIDs.Length; i++)
+				for (int i = levelItemsList.Count; i < chapter.levelIDs.Length; i++)
 				{
 					GameObject item = Instantiate(levelItem);
 					item.name = "LevelItem" + (i + 1);
@@ -73,6 +73,10 @@ public class ChooseLevelView : MonoBehaviour
 				}
 			}
 
+			for (int i = 0; i < levelItemsList.Count; i++)
+			{
+				levelItemsList[i].SetActive(i < chapter.levelIDs.Length);
+			}
 			// Every opening rebinds the same items to the current chapter's levels.
 			for (int i = 0; i < chapter.levelIDs.Length; i++)
 			{

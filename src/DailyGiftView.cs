@@ -134,11 +134,11 @@ public class DailyGiftView : MonoBehaviour
             AnalyticSaga.Instance.GetCoinByDailyGift(gameCfg.dailyGold);
         }
 
-        // The claim is saved only when the coin flight completes, so closing mid-flight leaves the
-        // gift claimable though the gold is already added.
+        // The claim is saved with the gold, before the coins land, so the gift can't be taken twice.
         flyCoinAction.FlyObsevable(gameCfg.dailyGold, transform, GetCoinBtn.transform.position).Subscribe(_ =>
         {
-        }, () => { FinishDailyGet(); }).AddTo(this);
+        }).AddTo(this);
+        FinishDailyGet();
     }
     
     private void OnRewardCallBack()
@@ -192,6 +192,9 @@ public class DailyGiftView : MonoBehaviour
     {
         PlayerPrefs.SetInt("DailyVedio", 0);
         PlayerPrefs.SetInt("DailyVip", 0);
+        // The VIP bonus of the new period can be taken again.
+        vipBtn.enabled = true;
+        vipBtn.GetComponent<UIEffect>().enabled = false;
         isDailyGet = false;
         ShowVipBtn(isDailyGet);
         countDown.transform.parent.gameObject.SetActive(isDailyGet);

@@ -30,29 +30,34 @@ public class Finger : MonoBehaviour
     private void Awake()
     {
       // Skip(1) discards the first true. Timeout raises an error if no later true comes within
-      // delayTime, and that error, not a value, starts the finger.
+      // delayTime, and that error, not a value, starts the finger; a later true means the player
+      // draws, so the finger of Start does not come.
       var boolObservable = isDrawing.prop
         .Where(b => b == true)
         .Skip(1)
         .Timeout(System.TimeSpan.FromSeconds(delayTime));
         
         
-        boolObservable.Subscribe(_ => {}, ex => FingerMove())
+        boolObservable.Subscribe(_ => StopAllCoroutines(), ex => FingerMove())
             .AddTo(this);
     }
 
     private void FingerMove()
     {
+        // Start and the timeout may both come at delayTime: a finger already moving is not started again.
+        if (finger.activeSelf)
+        {
+            return;
+        }
         finger.SetActive(true);
         // The tween id "finger" lets OnDestroy kill it; with a Yoyo loop an even moveTimes ends
         // back at the start position.
         finger.GetComponent<RectTransform>().DOAnchorPos(targetposition, moveDuration).SetId("finger").SetEase(easeMode).SetLoops(moveTimes, LoopType.Yoyo)
                 .OnComplete(() => finger.SetActive(false));
 
-        // This subscription has no AddTo, so it lives past this object; each FingerMove call adds
-        // one more.
+        // Disposed with this object.
         hintButton.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.5f))
-           .Subscribe(_ => finger.SetActive(false));
+           .Subscribe(_ => finger.SetActive(false)).AddTo(this);
     }
 
     private void OnDestroy()

@@ -96,11 +96,11 @@ public class LevelItem : MonoBehaviour
         string path = Application.persistentDataPath+ "/onMobileSavedScreen" + levelData.levelID + ".png";
         if (File.Exists(path))
         {
-            FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
+            using FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
             fileStream.Seek(0, SeekOrigin.Begin);
             byte[] bytes = new byte[fileStream.Length];
             fileStream.Read(bytes, 0, (int)fileStream.Length);
-            Vector2 screenPixelNum = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+            Vector2 screenPixelNum = new Vector2(Screen.width, Screen.height);
             Texture2D tex = new Texture2D((int)(screenPixelNum.x), (int)(screenPixelNum.y));
             tex.LoadImage(bytes);
             user_pic.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width,tex.height), new Vector2(0.5f, 0.5f));
@@ -110,8 +110,9 @@ public class LevelItem : MonoBehaviour
         }
         else
         {
-            // Cleared so a reused tile does not show another level's picture.
+            // Cleared and hidden so a reused tile does not show another level's picture.
             user_pic.sprite = null;
+            user_pic.gameObject.SetActive(false);
         }
     }
 

@@ -37,6 +37,9 @@ public class LuckyRollerView : MonoBehaviour
 
     private void OnEnable()
     {
+        // Each opening starts as a free spin: the last opening's video retry is over.
+        isTryAgain = false;
+        OKButton.gameObject.SetActive(false);
         LuckyRoll();
     }
 

@@ -86,10 +86,10 @@ public class MainPageView : MonoBehaviour
             if (PlayerPrefs.GetInt("SuperPackBought", 0) == 0)
             {
                 superPackButton.gameObject.SetActive(true);
-                // This runs from OnEnable, so each enable adds another click subscription to the
-                // same button.
+                // This runs from OnEnable, so the click subscription ends when the page is disabled.
                 superPackButton.OnClickAsObservable()
                     .ThrottleFirst(TimeSpan.FromSeconds(0.5f))
+                    .TakeUntilDisable(this)
                     .Subscribe(_ =>
                     {
                         OpenSuperPackView();
@@ -108,6 +108,7 @@ public class MainPageView : MonoBehaviour
                 subscribeBtn.gameObject.SetActive(true);
                 subscribeBtn.OnClickAsObservable()
                     .ThrottleFirst(TimeSpan.FromSeconds(0.5f))
+                    .TakeUntilDisable(this)
                     .Subscribe(_ =>
                     {
                         OpenShopView();
@@ -218,11 +219,11 @@ public class MainPageView : MonoBehaviour
         String savePath = Application.persistentDataPath + "/onMobileSavedScreen" + levelDataValue.prop.Value.levelID + ".png";
         if (File.Exists(savePath))
         {
-            FileStream fs = new FileStream(savePath, FileMode.Open, FileAccess.Read);
+            using FileStream fs = new FileStream(savePath, FileMode.Open, FileAccess.Read);
             fs.Seek(0, SeekOrigin.Begin);
             Byte[] bytes = new byte[fs.Length];
             fs.Read(bytes, 0, (Int32) fs.Length);
-            Vector2 pos = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2));
+            Vector2 pos = new Vector2(Screen.width, Screen.height);
             // The starting size is replaced by LoadImage, which resizes the texture to the PNG's
             // own dimensions.
             Texture2D texture2d = new Texture2D((int) pos.x, (int) pos.y);

@@ -15,6 +15,10 @@ public class SkinBackGroundChange : SkinController
     protected override void OnSelect( int id )
     {
         base.OnSelect(id);
+        if (curCfg == null)
+        {
+            return;
+        }
         Image result = curCfg.prefab.GetComponent<Image>();
         image.sprite = result.sprite;
         image.type = result.type;

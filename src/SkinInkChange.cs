@@ -8,6 +8,10 @@ public class SkinInkChange : SkinController
     protected override void OnSelect(int id)
     {
         base.OnSelect(id);
+        if (curCfg == null)
+        {
+            return;
+        }
         transform.GetComponent<DrawingSprite>().path = curCfg.prefab;
     }
 }

@@ -30,9 +30,9 @@ public class SpinFinger : MonoBehaviour
         // tweens.
         finger.GetComponent<RectTransform>().DOAnchorPos(targetposition, moveDuration).SetId("finger").SetEase(easeMode).SetLoops(moveTimes, LoopType.Yoyo)
                 .OnComplete(() => finger.SetActive(false));
-        // This subscription has no AddTo, so it is not disposed with this object.
+        // Disposed with this object.
         freeSpinButton.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.5f))
-            .Subscribe(_ => finger.SetActive(false));
+            .Subscribe(_ => finger.SetActive(false)).AddTo(this);
     }
 
     private void OnDestroy()

@@ -128,7 +128,6 @@ public class VictoryView : MonoBehaviour
     void GoToFreeLuckyRollerView()
     {
         sceneControl.viewValue.SetView(ViewType.LuckyRollerView);
-        GoToLuckyRollerView();
         if (AnalyticSaga.Instance != null)
         {
             AnalyticSaga.Instance.VictorySpinButtonOnClick();

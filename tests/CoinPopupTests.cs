@@ -12,9 +12,9 @@ namespace Game.Tests
     public class CoinPopupTests
     {
         /// <summary>A player with this saved state (a later day than the first login when asked).</summary>
-        static void Player(int level, bool laterDay = false, long giftClaimedSecondsAgo = 0)
+        static void Player(int level, bool laterDay = false, long giftClaimedSecondsAgo = 0, params (string, object)[] more)
         {
-            var prefs = new List<(string, object)> { ("Level", level), ("LastPlayLevel", level), ("Chapter", level / 100) };
+            var prefs = new List<(string, object)>(more) { ("Level", level), ("LastPlayLevel", level), ("Chapter", level / 100) };
             if (laterDay)
             {
                 prefs.Add(("FirstLoginDay", 20000));
@@ -77,9 +77,10 @@ namespace Game.Tests
             string flying = Run("click GetCoinBtn");
             Assert.Matches("gold: 0 \\(saved 0\\) => ([1-9]|[1-4]\\d) \\(saved 50\\)", flying);
             Assert.Contains("DailyGiftView/Coin(Clone)", flying);
+            Assert.Contains("- DailyGiftView/GetCoinBtn", flying);
             string landed = Run("wait 3");
             Assert.Contains("=> 50 (saved 50)", landed);
-            Assert.Matches("countDown: \"(24:00:00|23:59:5\\d)\"", landed);
+            Assert.Matches("countDown: \"(24:00:00|23:59:5\\d)\"", Run("show"));
             // The coins went back to the pool where they landed: on the coin button.
             var coins = UnityEngine.Object.FindObjectsOfType<CoinFly>(true);
             Assert.All(coins, c => Assert.False(c.gameObject.activeSelf));
@@ -104,10 +105,16 @@ namespace Game.Tests
         [Fact]
         public void DailyGiftIsOfferedAgainOnceTheIntervalIsOver()
         {
-            Player(101, giftClaimedSecondsAgo: 25 * 3600);
+            // A VIP player who took the VIP bonus in the last period.
+            Player(101, giftClaimedSecondsAgo: 25 * 3600, more: new (string, object)[] { ("VIP", 1), ("DailyVip", 1) });
             string opened = Run("click dailyGiftButton");
             Assert.Contains("+ DailyGiftView/GetCoinBtn", opened);
             Assert.DoesNotContain("countDown", opened);
+            // This period's VIP bonus can be taken once the coins are.
+            Run("click GetCoinBtn", "wait 3");
+            Assert.Equal("button", Line(Run("show"), "DailyGiftView/vipBtn"));
+            Run("click vipBtn", "wait 3");
+            Assert.Equal(100, DataManager.Instance.dataStore.gold);
         }
 
         [Fact]
@@ -160,6 +167,13 @@ namespace Game.Tests
             Assert.Contains("AdsManager.showRewardedVideo Reward", Run("events"));
             Assert.Contains("+ LuckyRollerView/OKButton", Run("click okBtn"));
             Assert.Contains("- LuckyRollerView/OKButton", Run("click OKButton"));
+            // Opened again, the roller spins free and offers the video retry once more.
+            Play.Assets.Get<UIViewValue>().SetView(ViewType.LuckyRollerView);
+            Assert.Contains("EventManager.logEvent Spin_reward {\"type\":\"free\"}", Run("events"));
+            Assert.DoesNotContain("OKButton", Run("show"));
+            Run("wait 14");
+            Assert.Contains("+ LuckyRollerView/videoButton", Run("click okBtn"));
+            Run("click closeButton");
             // The won background is the next level's.
             Run("click next_btn", "wait 2");
             Assert.Contains("BackgroundCanvas/background: image BackGround2", Run("show"));

@@ -129,6 +129,12 @@ namespace Game.Tests
             Assert.Contains("+ DrawingGame/hintJumpIn/hintBackground: image fill", Run("wait 1"));
             Assert.Contains("- DrawingGame/hintJumpIn/hintBackground", Run("wait 3"));
 
+            // Strokes within the delay: no finger then; it comes when the player stops drawing that long.
+            Restart();
+            Run("click enterButton", "wait 1", "drag 300,1000 500,1000", "drag 300,800 500,800");
+            Assert.DoesNotContain("DrawingGame/finger", Run("wait 3.5"));
+            Assert.Contains("+ DrawingGame/finger: image", Run("wait 2"));
+
             // The free spin after level 2's win: its finger after one second, gone after its moves.
             Run("collide hedgehog WorkerBoy");
             for (int i = 0; i < 40 && !Show().Contains("VictoryView/freeRoller_btn: button"); i++)
@@ -157,6 +163,15 @@ namespace Game.Tests
             // Saved: the next start opens with them.
             Restart();
             Run("click enterButton", "wait 2", "drag 300,1000 700,1000");
+            Assert.Contains("BackgroundCanvas/background: image BackGround2", Show());
+            Assert.Equal("Ink2", Commands.Find("LineRoot/Drawing0").GetComponent<LineRenderer>().sharedMaterial.name);
+
+            // A saved selection the config does not hold changes nothing; the next selection applies.
+            SavedPlayer(("ShopItemBackGround", 99), ("ShopItemInk", 99));
+            Run("click enterButton", "wait 2");
+            DataManager.Instance.GetStore(ShopType.BackGround).currentItemId.Value = 2;
+            DataManager.Instance.GetStore(ShopType.Ink).currentItemId.Value = 2;
+            Run("drag 300,1000 700,1000");
             Assert.Contains("BackgroundCanvas/background: image BackGround2", Show());
             Assert.Equal("Ink2", Commands.Find("LineRoot/Drawing0").GetComponent<LineRenderer>().sharedMaterial.name);
         }

@@ -1,5 +1,6 @@
 // The Menu scene's jobs (issue 3), each tried as a new or returning player would, through the
 // start's commands: main page, settings, chapters, levels, entering a level, back buttons.
+using System.IO;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -128,6 +129,59 @@ namespace Game.Tests
             Assert.Equal(102, Assets.Get<LevelDataValue>().prop.Value.levelID);
             Assert.Contains("DrawingGame/level_txt: \"LEVEL 2\"", Show());
             Assert.Contains("MainManager/LoadingView/cover: image alpha 0.00", Show());
+        }
+
+        [Fact]
+        public void SavedPicturesShowAndLevelTilesFollowEachChaptersSize()
+        {
+            // Chapter 2 has two levels here, one fewer than chapter 1.
+            WithStreamingCopy(dir =>
+            {
+                string ids = Path.Combine(dir, "LevelIDModel.json");
+                File.WriteAllText(ids, File.ReadAllText(ids).Replace("[201, 202, 203]", "[201, 202]"));
+            }, _ =>
+            {
+                foreach (int level in new[] { 101, 103 })
+                {
+                    File.WriteAllBytes(Application.persistentDataPath + "/onMobileSavedScreen" + level + ".png", new Texture2D(8, 8).EncodeToPNG());
+                }
+                SavedPlayer(("Level", 201), ("Chapter", 2), ("LastPlayLevel", 101));
+                Assert.Contains("MainPageView/user_pic: image (picture)", Show());
+                Assert.Contains("Chapter1/user_pic: image (picture)", Run("click chaptersButton"));
+
+                Run("click Chapter2/chapter_Button", "click back_button");
+                string chapter1 = Run("click Chapter1/chapter_Button");
+                Assert.Contains("LevelItem1/user_pic: image (picture)", chapter1);
+                Assert.Contains("LevelItem3/user_pic: image (picture)", chapter1);
+
+                // Back in chapter 2, its first tile hides chapter 1's picture and the third tile is gone.
+                string chapter2 = Run("click back_button", "click Chapter2/chapter_Button");
+                Assert.Contains("LevelItem2/levelTitle: \"LEVEL 5\"", chapter2);
+                Assert.DoesNotContain("LevelItem1/user_pic", Show());
+                Assert.DoesNotContain("LevelItem3", Show());
+                File.Delete(Application.persistentDataPath + "/onMobileSavedScreen101.png");
+                File.Delete(Application.persistentDataPath + "/onMobileSavedScreen103.png");
+            });
+        }
+
+        /// <summary>Listeners on a button's click: a tap runs each once.</summary>
+        class CountedClick : UnityEngine.UI.Button.ButtonClickedEvent
+        {
+            public int Listeners => Calls().Length;
+        }
+
+        [Fact]
+        public void MainPageShownAgainKeepsOneTapHandlerOnTheShopButtons()
+        {
+            // A player past the subscribe button's unlock level, then a VIP player with the super pack.
+            foreach (var vip in new[] { 0, 1 })
+            {
+                SavedPlayer(("Level", 103), ("LastPlayLevel", 103), ("Chapter", 1), ("VIP", vip));
+                var clicks = new CountedClick();
+                Commands.Find(vip == 1 ? "MainPageView/superPackButton" : "MainPageView/subscribeBtn").GetComponent<UnityEngine.UI.Button>().onClick = clicks;
+                Run("click backButton", "click playButton", "click backButton", "click playButton");
+                Assert.Equal(1, clicks.Listeners);
+            }
         }
 
         [Fact]

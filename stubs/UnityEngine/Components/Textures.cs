@@ -6,6 +6,11 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+
     public class Texture : Object
     {
         public int width;
@@ -16,6 +21,10 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height)
         {
+            if (width <= 0 || height <= 0)
+            {
+                throw new UnityException("Failed to create texture because of invalid parameters.");
+            }
             this.width = width;
             this.height = height;
         }

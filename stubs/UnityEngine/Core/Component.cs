@@ -84,6 +84,8 @@ namespace UnityEngine
             return Coroutine.Start(this, routine);
         }
 
+        public void StopAllCoroutines() => Coroutine.Stop(this, _ => true);
+
         public static void print(object message) => Debug.Log(message);
     }
 
