@@ -1,6 +1,9 @@
 // The Game scene (issue 4): play, draw, win, lose, pause and restart, driven through the start's
 // commands as a player would; the physics host's part is the `collide` command or moving the ball.
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using DragonBones;
 using Play;
 using UnityEngine;
 using UnityEngine.UI;
@@ -116,6 +119,30 @@ namespace Game.Tests
             Run("click next_btn", "wait 1.5");
             Assert.Equal("LEVEL 2", Text("DrawingGame/level_txt"));
             Assert.Equal(102, DataManager.Instance.levelDataValue.prop.Value.levelID);
+        }
+
+        [Fact]
+        public void Win_ItemsOfOneNameEachSwapTheirStandbyForAVictoryWhereTheyStand()
+        {
+            // Level 1 with two flowers, at -1,1 and 1,1; a flower has a victory armature here.
+            const string flower = "{\"itemName\": \"Flower\", \"localScale\": {\"x\": 1, \"y\": 1, \"z\": 1}, \"position\": {\"x\": ";
+            WithStreamingCopy(dir =>
+            {
+                string file = Path.Combine(dir, "LevelDataList.json"), json = File.ReadAllText(file);
+                int items = json.IndexOf("\"items\": [") + "\"items\": [".Length;
+                File.WriteAllText(file, json.Insert(items, flower + "-1, \"y\": 1}}, " + flower + "1, \"y\": 1}}, "));
+            }, _ =>
+            {
+                NewPlayer();
+                UnityFactory.factory.RegisterArmature("Flower-Victory", new Dictionary<string, float> { { "bloom", 1f } });
+                OpenLevel(1, 1);
+                string won = Run("collide hedgehog WorkerBoy");
+                UnityFactory.factory.RemoveDragonBonesData("Flower-Victory");
+                Assert.Contains("- GameManager/Flower/Flower-Standby", won);
+                Assert.Contains("- GameManager/Flower#2/Flower-Standby", won);
+                var victories = Object.FindObjectsOfType<UnityArmatureComponent>().Where(a => a.name == "Flower-Victory");
+                Assert.Equal(new[] { "-1,1", "1,1" }, victories.Select(a => a.transform.localPosition.x + "," + a.transform.localPosition.y).OrderBy(p => p));
+            });
         }
 
         [Fact]

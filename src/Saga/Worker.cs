@@ -41,7 +41,7 @@ namespace Saga
 				if (null == armatureComponentWin1) {
 					continue;
 				}
-				GameObject.Find (leveldata.items [i].itemName + "-Victory").transform.localPosition = leveldata.items [i].position;
+				armatureComponentWin1.transform.localPosition = leveldata.items [i].position;
 				armatureComponentWin1.sortingOrder = leveldata.items [i].sortInLayer;
 				armatureComponentWin1.transform.localScale = Vector3.zero;
 				armatureItemsWin.Add (armatureComponentWin1);
@@ -75,9 +75,11 @@ namespace Saga
 
 				for (int i = 0, len = leveldata.items.Count; i < len; i++) {
 					UnityFactory.factory.RemoveDragonBonesData ((leveldata.items [i].itemName + "-Standby"), true);
-					GameObject itemStandbyObj = GameObject.Find (leveldata.items [i].itemName + "-Standby");
-					if (null != itemStandbyObj && null != itemStandbyObj.GetComponent<UnityArmatureComponent> ()) {
-						itemStandbyObj.transform.localScale = Vector3.zero;
+					// Every standby of that name, so items sharing a name are all hidden.
+					foreach (UnityArmatureComponent itemStandby in FindObjectsOfType<UnityArmatureComponent> ()) {
+						if (itemStandby.name == leveldata.items [i].itemName + "-Standby") {
+							itemStandby.transform.localScale = Vector3.zero;
+						}
 					}
 				}
 

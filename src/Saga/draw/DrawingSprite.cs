@@ -215,6 +215,9 @@ namespace Saga.draw
                 foreach (string s in tagsCantdraw) {
                     if (mouseRay.collider != null && mouseRay.collider.tag == s) {
                         canDraw = false;
+                        // Detect would set canDraw on its first clear cast, so it does not run for
+                        // this press.
+                        canDetectLineCast = false;
                     }
                 }
             }
@@ -289,7 +292,8 @@ namespace Saga.draw
         }
 
         bool IsClickUI() {
-            if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)) {
+            // With no touch (a mouse on desktop or in the editor) the mouse's pointer id, -1, is asked.
+            if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1)) {
                 return true;
             }
             return false;
