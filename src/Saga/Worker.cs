@@ -75,6 +75,7 @@ namespace Saga
 
 				for (int i = 0, len = leveldata.items.Count; i < len; i++) {
 					UnityFactory.factory.RemoveDragonBonesData ((leveldata.items [i].itemName + "-Standby"), true);
+					UnityFactory.factory.RemoveTextureAtlasData ((leveldata.items [i].itemName + "-Standby"), true);
 					// Every standby of that name, so items sharing a name are all hidden.
 					foreach (UnityArmatureComponent itemStandby in FindObjectsOfType<UnityArmatureComponent> ()) {
 						if (itemStandby.name == leveldata.items [i].itemName + "-Standby") {

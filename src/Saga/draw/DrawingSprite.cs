@@ -200,7 +200,9 @@ namespace Saga.draw
         }
         // Update is called once per frame
         void Update() {
-            if (gameStatus.gameState.Value != GameState.InLevel) {
+            // A release is still handled outside InLevel, so a stroke held while the state changes
+            // is ended.
+            if (gameStatus.gameState.Value != GameState.InLevel && !Input.GetMouseButtonUp(0)) {
                 return;
             }
             // A zero direction makes this a point query for the collider under the finger.
@@ -410,7 +412,8 @@ namespace Saga.draw
                     newVerticiesCol2D.Clear();
 
                     // A temporary copy of the new point lets the loop below reach the last real
-                    // segment. It is removed after the loop.
+                    // vertex, which reuses the angle of the segment before it. The copy is removed
+                    // after the loop.
                     newVerticies.Add(newPoint - clone.transform.position);
 
                     for (int i = 0; i < newVerticies.Count - 1; i++) {
@@ -419,8 +422,10 @@ namespace Saga.draw
                         // the array walks out along one edge and back along the other as a closed
                         // outline. For example, segment (0,0)→(1,0) with width 0.1 gives angle
                         // π+π/2 and offsets (0,-0.05) and (0,0.05).
-                        colliderAngle = Mathf.Atan2(newVerticies[i].y - newVerticies[i + 1].y, newVerticies[i].x - newVerticies[i + 1].x);
-                        colliderAngle = colliderAngle + Mathf.PI * 0.5f; //add 90degree
+                        if (i < newVerticies.Count - 2) {
+                            colliderAngle = Mathf.Atan2(newVerticies[i].y - newVerticies[i + 1].y, newVerticies[i].x - newVerticies[i + 1].x);
+                            colliderAngle = colliderAngle + Mathf.PI * 0.5f; //add 90degree
+                        }
 
                         float cos = Mathf.Cos(colliderAngle); //decompose the angle
                         float sin = Mathf.Sin(colliderAngle); //decompose the angle
