@@ -4,6 +4,7 @@ using com.solrilia.minigame.editor;
 using Play;
 using Saga;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.TestGame;
 
@@ -40,6 +41,35 @@ namespace Game.Tests
             Assert.Null(Get("PlayerManager/hedgehog"));
             Assert.NotNull(Get("TargetManager/WorkerBoy"));
             Assert.NotNull(Get("ItemManger/Plank"));
+        }
+
+        [Fact]
+        public void ListenerOnAManagerHearsTapsDragsAndOtherManagersSpawns()
+        {
+            NewPlayer("LevelEditor");
+            BaseInteractiveItemOperation heard = null;
+            ItemManger.onSelect += item => heard = item;
+            Run("click WorkerBoy", "drag " + Centre + " " + OneOne);
+            var worker = Get("TargetManager/WorkerBoy").GetComponent<TargetOperation>();
+            Assert.Same(worker, heard);
+
+            Run("click Box", "click " + OneOne);
+            Assert.Same(worker, heard);
+        }
+
+        [Fact]
+        public void EmptyTemplateSlotsAreSkippedAndTheButtonsBuilt()
+        {
+            // The ball's list as the scene may hold it: two empty slots after the ball.
+            NewPlayer("LevelEditor");
+            EngineHost.RegisterScene("LevelEditor", () =>
+            {
+                EditorScene.Build();
+                GameObject.FindObjectOfType<PlayerManager>().items.AddRange(new GameObject[] { null, null });
+            });
+            SceneManager.LoadScene("LevelEditor");
+            Run("wait 0.5", "click hedgehog");
+            Assert.NotNull(Get("PlayerManager/hedgehog"));
         }
 
         [Fact]

@@ -16,7 +16,16 @@ namespace com.solrilia.minigame.editor
         [HideInInspector]
         public static BaseInteractiveItemOperation mCurrentSelect;
         public List<GameObject> items;
-        public static Action<BaseInteractiveItemOperation> onSelect;
+        static Action<BaseInteractiveItemOperation> mOnSelect;
+        /// <summary>
+        /// Kept on the closed BaseInteractiveItemOperation type, like mCurrentSelect, so a listener
+        /// added through any manager type hears every selection.
+        /// </summary>
+        public static Action<BaseInteractiveItemOperation> onSelect
+        {
+            get { return BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mOnSelect; }
+            set { BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mOnSelect = value; }
+        }
         public Transform btnsNodetnNode;
         public GameObject btnPrefab;
         private UnityEngine.UI.Button[] btns;
@@ -40,12 +49,12 @@ namespace com.solrilia.minigame.editor
             {
                 if (null == items[i])
                 {
-                    items.RemoveAt(i);
+                    items.RemoveAt(i--);
                     imax = items.Count;
                 }
                 foreach (var item in items)
                 {
-                    if (!s_items.ContainsKey(item.name))
+                    if (null != item && !s_items.ContainsKey(item.name))
                     {
                         s_items.Add(item.name, item);
                     }

@@ -58,8 +58,8 @@ namespace com.solrilia.minigame.editor
             info.itemName = itemName;
             info.localScale = transform.localScale;
             info.position = transform.localPosition;
-            // World-space z rotation is stored, while SetInfo applies it as a local angle.
-            info.angleZ = transform.eulerAngles.z;
+            // Local z rotation is stored, as SetInfo applies it, like the position and scale.
+            info.angleZ = transform.localEulerAngles.z;
             info.isPhysical = mIsPhysical;
             PhysicalUpdateColor();
             return info;

@@ -95,7 +95,10 @@ namespace com.solrilia.minigame.editor
                 GameObject[] gos = Resources.LoadAll<GameObject>("perfabs/");
                 foreach(GameObject go in gos)
                 {
-                    float mass = float.Parse(GetComponent<InputField>().text);
+                    // The mass follows the last '=', so the "name 质量=mass" text that selecting
+                    // an item shows parses too.
+                    string text = GetComponent<InputField>().text;
+                    float mass = float.Parse(text.Substring(text.LastIndexOf('=') + 1));
                     // The prefab asset with the selection's name is edited in place. A body added
                     // here is made Static.
                     if (go.name == BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect.name)
