@@ -7,7 +7,7 @@ namespace com.solrilia.minigame.editor
     /// Builds one spawn button per template item. Clicking a button clones that template under this
     /// transform and selects the clone.
     /// </summary>
-    public abstract class BaseInteractiveItemManagerr<T> : MonoBehaviour where T : BaseInteractiveItemOperation
+    public abstract class BaseInteractiveItemManager<T> : MonoBehaviour where T : BaseInteractiveItemOperation
     {
         /// <summary>
         /// Read and written through the closed BaseInteractiveItemOperation type, so all managers
@@ -23,8 +23,8 @@ namespace com.solrilia.minigame.editor
         /// </summary>
         public static Action<BaseInteractiveItemOperation> onSelect
         {
-            get { return BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mOnSelect; }
-            set { BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mOnSelect = value; }
+            get { return BaseInteractiveItemManager<BaseInteractiveItemOperation>.mOnSelect; }
+            set { BaseInteractiveItemManager<BaseInteractiveItemOperation>.mOnSelect = value; }
         }
         public Transform btnsNodetnNode;
         public GameObject btnPrefab;
@@ -164,10 +164,10 @@ namespace com.solrilia.minigame.editor
         {
             if (null == item)
             {
-                BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect = null;
+                BaseInteractiveItemManager<BaseInteractiveItemOperation>.mCurrentSelect = null;
                 return;
             }
-            BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect = item;
+            BaseInteractiveItemManager<BaseInteractiveItemOperation>.mCurrentSelect = item;
             if (null != onSelect)
             {
                 onSelect(item);
@@ -253,7 +253,7 @@ namespace com.solrilia.minigame.editor
         //这个方法由物体 自身 对应的 MonoBehaviour 类中实现
         public virtual void OnMouseDown()
         {
-            BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.SelectItem(this);
+            BaseInteractiveItemManager<BaseInteractiveItemOperation>.SelectItem(this);
             var mass = GameObject.FindObjectOfType<MassConfig>();
             // Unlike Start, there is no null check, so the scene must contain a MassConfig.
             mass.UpdateMassTextItem(this.gameObject);
@@ -266,7 +266,7 @@ namespace com.solrilia.minigame.editor
             // the 2D plane.
             Vector3 mousePos = cam.ScreenToWorldPoint(Input.mousePosition);
             transform.position = new Vector3(mousePos.x, mousePos.y, 0);
-            BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.SelectItem(this);
+            BaseInteractiveItemManager<BaseInteractiveItemOperation>.SelectItem(this);
         }
         public virtual void OnMouseExit()
         {

@@ -5,7 +5,7 @@ namespace com.solrilia.minigame.editor
     /// <summary>
     /// Spawns DragonBones item templates loaded from Resources.
     /// </summary>
-    public class ItemDragonBonesManager : BaseInteractiveItemManagerr<ItemOperation>
+    public class ItemDragonBonesManager : BaseInteractiveItemManager<ItemOperation>
     {
         public static ItemDragonBonesManager instance;
         void Awake()

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Linq;
 namespace com.solrilia.minigame.editor
 {
-    public class ItemManger : BaseInteractiveItemManagerr<ItemOperation>
+    public class ItemManger : BaseInteractiveItemManager<ItemOperation>
     {
         public static ItemManger instance;
         [SerializeField]
@@ -24,11 +24,11 @@ namespace com.solrilia.minigame.editor
             // P toggles physics on the selected item, when that item has an ItemOperation.
             if (Input.GetKeyDown(KeyCode.P))
             {
-                if (null == BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect)
+                if (null == BaseInteractiveItemManager<BaseInteractiveItemOperation>.mCurrentSelect)
                 {
                     return;
                 }
-                var item = BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect.GetComponent<ItemOperation>();
+                var item = BaseInteractiveItemManager<BaseInteractiveItemOperation>.mCurrentSelect.GetComponent<ItemOperation>();
                 if (null != item)
                 {
                     item.mIsPhysical = !item.mIsPhysical;

@@ -90,7 +90,7 @@ namespace com.solrilia.minigame.editor
 
         void Modify()
         {
-            if (BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect != null)
+            if (BaseInteractiveItemManager<BaseInteractiveItemOperation>.mCurrentSelect != null)
             {
                 GameObject[] gos = Resources.LoadAll<GameObject>("perfabs/");
                 foreach(GameObject go in gos)
@@ -98,7 +98,7 @@ namespace com.solrilia.minigame.editor
                     float mass = float.Parse(GetComponent<InputField>().text);
                     // The prefab asset with the selection's name is edited in place. A body added
                     // here is made Static.
-                    if (go.name == BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect.name)
+                    if (go.name == BaseInteractiveItemManager<BaseInteractiveItemOperation>.mCurrentSelect.name)
                     {
                         if (!go.GetComponent<Rigidbody2D>())
                         {
@@ -115,10 +115,10 @@ namespace com.solrilia.minigame.editor
                         }
                     }
                     Rigidbody2D rig = 
-                        BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect.GetComponent<Rigidbody2D>();
+                        BaseInteractiveItemManager<BaseInteractiveItemOperation>.mCurrentSelect.GetComponent<Rigidbody2D>();
                     if(null == rig)
                     {
-                        rig = BaseInteractiveItemManagerr<BaseInteractiveItemOperation>.mCurrentSelect.gameObject.AddComponent<Rigidbody2D>();
+                        rig = BaseInteractiveItemManager<BaseInteractiveItemOperation>.mCurrentSelect.gameObject.AddComponent<Rigidbody2D>();
                     }
                     // Static so physics never moves the placed item. Mass is kept for display and
                     // saving.

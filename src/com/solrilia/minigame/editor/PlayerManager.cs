@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace com.solrilia.minigame.editor
 {
-    public class PlayerManager : BaseInteractiveItemManagerr<PlayerOperation>
+    public class PlayerManager : BaseInteractiveItemManager<PlayerOperation>
     {
         public static PlayerManager instance;
         public static PlayerOperation player;

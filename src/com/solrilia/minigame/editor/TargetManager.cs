@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace com.solrilia.minigame.editor
 {
-    public class TargetManager : BaseInteractiveItemManagerr<TargetOperation>
+    public class TargetManager : BaseInteractiveItemManager<TargetOperation>
     {
         public static TargetOperation target = null;
         public static TargetManager instance;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace UniRx
 {
-    public static class AysnOperationObservableExtensions
+    public static class AsyncOperationObservableExtensions
     {
         public static IObservable<float> ToObservable(this AsyncOperation asyncOperation)
         {
