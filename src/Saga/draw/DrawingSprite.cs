@@ -311,11 +311,11 @@ namespace Saga.draw
             }
             mousePointer.transform.localScale = new Vector3(mousePointerSize, mousePointerSize, mousePointerSize);
             virtualLine.enabled = true;
-            StarPrefab();
+            StartPrefab();
             hasDraw.Value = true;
         }
 
-        void StarPrefab(bool forceDraw = false) {
+        void StartPrefab(bool forceDraw = false) {
             isDrawing.prop.Value = true;
             // Set here and cleared in EndPrefab.
             FreezeSpriteMoving.freeze = true;
@@ -431,7 +431,7 @@ namespace Saga.draw
                         float sin = Mathf.Sin(colliderAngle); //decompose the angle
                         // Width runs from widthStart at the first vertex to widthEnd at the last
                         // real one.
-                        float currWidth = Mathf.Lerp(widthStart, widthEnd, (float)i / ((float)newVerticies.Count - 2));
+                        float currWidth = Mathf.Lerp(widthStart, widthEnd, (float)i / (newVerticies.Count - 2));
                         newVerticiesCol2D.Add(new Vector2(newVerticies[i].x + currWidth / 2f * cos, newVerticies[i].y + currWidth / 2f * sin));
                         newVerticiesCol2D.Insert(0, new Vector2(newVerticies[i].x - currWidth / 2f * cos, newVerticies[i].y - currWidth / 2f * sin));
                     }
@@ -500,7 +500,7 @@ namespace Saga.draw
 
                     float cos = Mathf.Cos(colliderAngle); //decompose the angle
                     float sin = Mathf.Sin(colliderAngle); //decompose the angle
-                    float currWidth = Mathf.Lerp(widthStart, widthEnd, (float)i / ((float)newVerticies.Count - 2));
+                    float currWidth = Mathf.Lerp(widthStart, widthEnd, (float)i / (newVerticies.Count - 2));
                     newVerticiesCol2D.Add(new Vector2(newVerticies[i].x + currWidth / 2f * cos, newVerticies[i].y + currWidth / 2f * sin));
                     newVerticiesCol2D.Insert(0, new Vector2(newVerticies[i].x - currWidth / 2f * cos, newVerticies[i].y - currWidth / 2f * sin));
                 }
@@ -537,7 +537,7 @@ namespace Saga.draw
 
             // With two or fewer vertices nothing was summed, so this is 0/0. That is why it is
             // applied only under the check below.
-            centerOfMass /= (float)centerOfMassCount;
+            centerOfMass /= centerOfMassCount;
 
             if (newVerticies.Count > 2 && (widthStart != 0 || widthEnd != 0)) {
                 pathRigidbody.centerOfMass = centerOfMass;
@@ -583,10 +583,10 @@ namespace Saga.draw
             newVerticiesCol2D.Clear();
         }
 
-        void CalculatesPrevCenterOfMassAndMass(float width) {
+        void CalculatesPrevCenterOfMassAndMass(float vertexCount) {
             // Each segment's midpoint is summed floor(length × precision) + 1 times, so longer
             // segments weigh more. For example, length 0.25 at precision 100 adds it 26 times.
-            for (int j = 0; j <= width - 2; j++) {
+            for (int j = 0; j <= vertexCount - 2; j++) {
                 float distance = Vector2.Distance(newVerticies[j], newVerticies[j + 1]) * massCenterPrecision;
                 for (int i = 0; i <= distance; i++) {
                     centerOfMass = (centerOfMass + Vector2.Lerp(newVerticies[j], newVerticies[j + 1], 0.5f));
@@ -595,7 +595,7 @@ namespace Saga.draw
             }
 
             if (dynamicMass && newVerticies.Count > 2) {
-                pathRigidbody.mass += width;
+                pathRigidbody.mass += vertexCount;
             }
         }
 
