@@ -279,8 +279,7 @@ public class AdController : MonoBehaviour
 
         public MessageCallBackEventArgs(AdAction action, AdUnit adUnit, int errorCode = 0, string errorMessage = "")
         {
-            AdMessage message = new AdMessage(action, adUnit, errorCode, errorMessage);
-            this.message = message;
+            this.message = new AdMessage(action, adUnit, errorCode, errorMessage);
         }
 
         public AdMessage message { get; private set; }

@@ -97,10 +97,9 @@ public class ChapterItem : MonoBehaviour
             fileStream.Seek(0, SeekOrigin.Begin);
             byte[] bytes = new byte[fileStream.Length];
             fileStream.Read(bytes, 0, (int)fileStream.Length);
-            Vector2 screenPixelNum = new Vector2(Screen.width, Screen.height);
             // LoadImage resizes the texture to the PNG's own size, so these constructor dimensions
             // do not decide the final size.
-            Texture2D tex = new Texture2D((int)(screenPixelNum.x), (int)(screenPixelNum.y));
+            Texture2D tex = new Texture2D(Screen.width, Screen.height);
             tex.LoadImage(bytes);
             user_pic.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             fileStream.Close();

@@ -205,8 +205,7 @@ public class DailyGiftView : MonoBehaviour
         // Local time is measured from a 1970 date with no kind, so the stored seconds follow the
         // device clock and time zone.
         DateTime date = new DateTime(1970, 1, 1);
-        long seconds = (long)(time - date).TotalSeconds;
-        return seconds;
+        return (long)(time - date).TotalSeconds;
     }
 
     private void OnVipBtnClick()

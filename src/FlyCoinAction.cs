@@ -70,9 +70,7 @@ public class FlyCoinAction : ScriptableObject
 
         int unitRandom = Random.Range(unitRangeMin, unitRangeMax);
 
-        int unitAmount = Mathf.Max(1 ,amount / unitRandom);
-
-        return unitAmount;
+        return Mathf.Max(1 ,amount / unitRandom);
     }
 
     void OnReach(CoinFly newCoin, int amount ) {

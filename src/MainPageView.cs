@@ -223,10 +223,9 @@ public class MainPageView : MonoBehaviour
             fs.Seek(0, SeekOrigin.Begin);
             Byte[] bytes = new byte[fs.Length];
             fs.Read(bytes, 0, (Int32) fs.Length);
-            Vector2 pos = new Vector2(Screen.width, Screen.height);
             // The starting size is replaced by LoadImage, which resizes the texture to the PNG's
             // own dimensions.
-            Texture2D texture2d = new Texture2D((int) pos.x, (int) pos.y);
+            Texture2D texture2d = new Texture2D(Screen.width, Screen.height);
             texture2d.LoadImage(bytes);
             user_pic.sprite = Sprite.Create(texture2d, new Rect(0, 0, texture2d.width, texture2d.height), new Vector2(.5f, .5f));
 

@@ -18,11 +18,11 @@ public class PixelDensityCamera : MonoBehaviour
     {
         GetComponent<Camera>().orthographicSize = preferOthSize;
 
-        if ((float)Screen.width / (float)Screen.height < 1.7f)
+        if ((float)Screen.width / Screen.height < 1.7f)
         {
-            int width = Mathf.RoundToInt((float)targetWidth / (float)Screen.width * Screen.height);
+            int width = Mathf.RoundToInt((float)targetWidth / Screen.width * Screen.height);
 
-            GetComponent<Camera>().orthographicSize = ((float)width / pixelsToUnits) / 2;
+            GetComponent<Camera>().orthographicSize = (width / pixelsToUnits) / 2;
         }
 
     }

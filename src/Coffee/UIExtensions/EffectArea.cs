@@ -38,12 +38,8 @@ namespace Coffee.UIExtensions
 					UIVertex v = new UIVertex();
 					// Extremes start inverted so the first vertex sets them; with no vertices the
 					// rect stays inverted.
-					float min = float.MaxValue;
-					result.yMin = min;
-					result.xMin = min;
-					min = float.MinValue;
-					result.yMax = min;
-					result.xMax = min;
+					result.xMin = result.yMin = float.MaxValue;
+					result.xMax = result.yMax = float.MinValue;
 					for (int i = 0; i < vh.currentVertCount; i++)
                     {
                         vh.PopulateUIVertex(ref v, i);

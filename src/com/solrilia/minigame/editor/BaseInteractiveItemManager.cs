@@ -117,9 +117,7 @@ namespace com.solrilia.minigame.editor
                 return null;
             }
             // An unknown name returns null without cloning.
-            GameObject go = Clone(s_items[itemName], transform);
-
-            return go;
+            return Clone(s_items[itemName], transform);
         }
 
         protected virtual GameObject Clone(GameObject go, Transform parent)
@@ -135,7 +133,7 @@ namespace com.solrilia.minigame.editor
             {
                 // Templates without an operation component get T, so every clone can be dragged
                 // and selected.
-                item = node.AddComponent<T>() as BaseInteractiveItemOperation;
+                item = node.AddComponent<T>();
             }
 
             var col = node.GetComponentInChildren<Collider2D>();
