@@ -13,10 +13,10 @@ public class AlienAnimControl : MonoBehaviour {
         spine = GetComponent<SkeletonAnimation>();
     }
     public float totalTime { get; private set; }
-    public void Play(int playerTimes) {
+    public void Play(int playTimes) {
         if (dragon != null) {
-            // Plays the armature's current animation playerTimes times and takes its total length.
-            var state = dragon.animation.Play(dragon.animationName, playerTimes);
+            // Plays the armature's current animation playTimes times and takes its total length.
+            var state = dragon.animation.Play(dragon.animationName, playTimes);
             totalTime = state.totalTime;
         }
         if(spine != null) {

@@ -143,7 +143,7 @@ public class LuckyRollerView : MonoBehaviour
 
     private float GetMoveTime(int i) 
     {
-        float moveTime = 0.05f;
+        float moveTime = fastTime;
         if (i < 10) 
         {
             // Speeds up from 0.4 s to 0.05 s per step over the first ten steps.

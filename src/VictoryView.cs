@@ -325,7 +325,7 @@ public class VictoryView : MonoBehaviour
     {
         System.Random randButton = new System.Random();
         //按概率选择
-        double mButtonFlag = randButton.NextDouble();
+        double buttonRoll = randButton.NextDouble();
         // The UI index is made zero-based before comparing with the gameCfg level IDs.
         var levelUIID = levelIDModel.GetLevelUIID(DataManager.Instance.dataStore.level) - 1;
         var spinRate = DataManager.Instance.remoteAdCfg.ad_rv_winlose_win_spin;
@@ -340,7 +340,7 @@ public class VictoryView : MonoBehaviour
         // choice is skipped.
         if (CheckSpecialLevel(levelUIID) == false)
         {
-            if (0 <= mButtonFlag && mButtonFlag < spinRate / rateSum)//触发turn
+            if (0 <= buttonRoll && buttonRoll < spinRate / rateSum)//触发turn
             {
                 videoRoller_btn.gameObject.SetActive(true);
                 if (AnalyticSaga.Instance != null)
@@ -348,7 +348,7 @@ public class VictoryView : MonoBehaviour
                     AnalyticSaga.Instance.VictorySpinButtonOnceShow();
                 }
             }
-            else if (spinRate / rateSum <= mButtonFlag && mButtonFlag < (spinRate + coinRate) / rateSum)//触发GetCoin
+            else if (spinRate / rateSum <= buttonRoll && buttonRoll < (spinRate + coinRate) / rateSum)//触发GetCoin
             {
                 getCoinButton.gameObject.SetActive(true);
                 if (AnalyticSaga.Instance != null)

@@ -35,16 +35,16 @@ namespace Saga
 			armatureComponentWin.transform.localPosition = leveldata.target.position;
 			armatureComponentWin.sortingOrder = leveldata.target.layer;
 			for (int i = 0, len = leveldata.items.Count; i < len; i++) {
-				UnityArmatureComponent armatureComponentWin1 = UnityFactory.factory.BuildArmatureComponent ((leveldata.items [i].itemName + "-Victory"));
+				UnityArmatureComponent armatureItemWin = UnityFactory.factory.BuildArmatureComponent ((leveldata.items [i].itemName + "-Victory"));
 				// Items without a victory armature are skipped, so armatureItemsWin can be shorter
 				// than leveldata.items.
-				if (null == armatureComponentWin1) {
+				if (null == armatureItemWin) {
 					continue;
 				}
-				armatureComponentWin1.transform.localPosition = leveldata.items [i].position;
-				armatureComponentWin1.sortingOrder = leveldata.items [i].sortInLayer;
-				armatureComponentWin1.transform.localScale = Vector3.zero;
-				armatureItemsWin.Add (armatureComponentWin1);
+				armatureItemWin.transform.localPosition = leveldata.items [i].position;
+				armatureItemWin.sortingOrder = leveldata.items [i].sortInLayer;
+				armatureItemWin.transform.localScale = Vector3.zero;
+				armatureItemsWin.Add (armatureItemWin);
 			}
 
 		}
