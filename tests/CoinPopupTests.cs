@@ -8,7 +8,7 @@ using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 6: the shop, the daily gift, the lucky roller with its reward popup, rate us.</summary>
+    /// <summary>The shop, the daily gift, the lucky roller with its reward popup, rate us.</summary>
     public class CoinPopupTests
     {
         /// <summary>A player with this saved state (a later day than the first login when asked).</summary>

@@ -1,4 +1,4 @@
-// The Game scene (issue 4): play, draw, win, lose, pause and restart, driven through the start's
+// The Game scene: play, draw, win, lose, pause and restart, driven through the start's
 // commands as a player would; the physics host's part is the `collide` command or moving the ball.
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Hints and skins (issue 5): the hint button's states and taps, the guide-hint level, the finger
+// Hints and skins: the hint button's states and taps, the guide-hint level, the finger
 // prompts, and the skin parts following the selected shop item, driven through the start's commands.
 using System;
 using System.Linq;

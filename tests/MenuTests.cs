@@ -1,4 +1,4 @@
-// The Menu scene's jobs (issue 3), each tried as a new or returning player would, through the
+// The Menu scene's features, each tried as a new or returning player would, through the
 // start's commands: main page, settings, chapters, levels, entering a level, back buttons.
 using System.IO;
 using Play;

@@ -1,4 +1,4 @@
-// The rules the jobs rest on (issue 2): a level's stars, ink and lock over the shipped data as the
+// The rules the game rests on: a level's stars, ink and lock over the shipped data as the
 // program loads it, level ids across chapters, and the best score kept over a restart.
 using Play;
 using Saga;
